@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace SentenceMarkup
 {
 	delegate void TSentCanvasChangeEventHandler(object sender);
-	enum TSentHitTestType {Nothing, LinkJunction, Word, Chunk}
+	enum TSentHitTestType {Nothing, LinkJunction, Word, Chunk, Link}
 
 	/// <summary>
 	/// linkStart and linkEnd always start as false, and callers set them afterwards.

@@ -1653,8 +1653,10 @@ namespace SentenceMarkup
             // 
             pbMain.Invalidate();
             // Drawing straight away, besides invalidating, lets a drag show the change without
-            // waiting for a paint message.
-            RenderPbMain(pbMain.CreateGraphics());
+            // waiting for a paint message. Before the constructor has made the layouter (a resize
+            // while the form scales itself) there is nothing to draw yet.
+            if (layouter != null)
+                RenderPbMain(pbMain.CreateGraphics());
         }
 
         /// <summary>

@@ -112,7 +112,7 @@ namespace SentenceMarkup {
       if (constraintType.shape == LinkSearchForm.TLinkConstraintShape.TypeX &&
           constraintType.type == "*") rbAny.Checked = true;
       else if (constraintType.shape ==
-          LinkSearchForm.TLinkConstraintShape.TLink &&
+          LinkSearchForm.TLinkConstraintShape.TypeX_SubtypeY &&
           constraintType.type == "*" &&
           constraintType.subType == "*") rbAny.Checked = true;
       else if (constraintType.shape==LinkSearchForm.TLinkConstraintShape.TypeX)
@@ -129,9 +129,9 @@ namespace SentenceMarkup {
       else if (constraintType.shape==
                            LinkSearchForm.TLinkConstraintShape.TypeX_SubtypeY)
         rbXY.Checked = true;
-      // The radio checked above follows the stored shape. TypeX or TLink with "*" wildcards maps
-      // to rbAny, so that test must stay ahead of the plain TypeX case. A TLink shape with other
-      // values checks nothing, and OK then asks for a form.
+      // The radio checked above follows the stored shape. TypeX, or TypeX_SubtypeY (a new
+      // constraint's default), with "*" wildcards maps to rbAny, so those tests must stay ahead of
+      // the plain TypeX and TypeX_SubtypeY cases.
       InitPr(rbAny, pbAny);
       InitPr(rbX, pbX);
       InitPr(rbXY, pbXY);

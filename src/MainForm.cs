@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -10,6 +11,281 @@ using System.Xml;
 
 namespace SentenceMarkup
 {
+  /// <summary>
+  /// The main window: the open document's sentences in a list, the selected one drawn below it,
+  /// and the menus that open documents, sentence editors, the searches and the settings.
+  /// </summary>
+  public partial class MainForm : Form
+  {
+    public static MainForm g_MainForm;
+
+    internal TDocument2 currentDoc = new TDocument2(); // never null: empty until a document is opened
+    string fileName = "";
+    string baseCaption;
+    TSentence2 currentSent;
+
+    // Display choices for the drawing here and for new sentence editors.
+    string upperLinkType;
+    string lowerLinkType;
+    List<string> displayedChunkTypes;
+    TEyeDisplay eyeAbove = TEyeDisplay.Small;
+    TEyeDisplay eyeBelow = TEyeDisplay.Small;
+
+    public MainForm()
+    {
+      // Set first: the settings and the document may show message boxes owned by this window.
+      g_MainForm = this;
+      InitializeComponent();
+      baseCaption = Text;
+      TSaveSettings2.LoadSettings();
+      InitDisplayChoices();
+    }
+
+    /// <summary>
+    /// Above: the CoNLL-U relations for a CoNLL-U document, else the first link type of the
+    /// settings. Below: nothing. Chunks: every chunk type of the settings.
+    /// </summary>
+    void InitDisplayChoices()
+    {
+      TSaveSettings2 s = TSaveSettings2.settings;
+      upperLinkType = currentDoc.isConllDoc ? TSaveSettings2.ConllLinkType : s.lts.Count > 0 ? s.lts[0].typeName : "";
+      lowerLinkType = "";
+      displayedChunkTypes = new List<string>();
+      foreach (TChunkType2 ct in s.cts)
+        displayedChunkTypes.Add(ct.typeName);
+    }
+
+    /// <summary>
+    /// Asks every sentence editor to save its changes, then closes them all. Returns false, and
+    /// closes none, when the user cancels in one of them.
+    /// </summary>
+    bool CloseEditors()
+    {
+      foreach (EditForm editForm in Globalno.editForms.Values)
+        if (!editForm.TryToSaveIfNecessary())
+          return false;
+      foreach (EditForm editForm in new List<EditForm>(Globalno.editForms.Values))
+      {
+        editForm.dirty = false; // already asked above
+        editForm.Close();
+      }
+      return true;
+    }
+
+    internal void OpenDocument(string fn)
+    {
+      if (!CloseEditors())
+        return;
+      TDocument2 doc = new TDocument2();
+      try
+      {
+        // The same rule as the batch export: a .conll* extension is CoNLL-U, anything else XML.
+        if (Path.GetExtension(fn).ToLower().StartsWith(".conll"))
+          doc.InitFromConll(fn);
+        else
+          doc.InitFromXml(fn);
+      }
+      catch (Exception ex)
+      {
+        Utils.ExclaimBox(this, string.Format("Error while reading \"{0}\".\n\n{1}", fn, ex.Message), "Open");
+        return;
+      }
+      // Search results point into the old document.
+      if (LinkSearchForm.g_LinkSearchForm != null)
+        LinkSearchForm.g_LinkSearchForm.Close();
+      if (ChunkSearchForm.g_ChunkSearchForm != null)
+        ChunkSearchForm.g_ChunkSearchForm.Close();
+      currentDoc = doc;
+      fileName = fn;
+      Text = Path.GetFileName(fn) + " - " + baseCaption;
+      InitDisplayChoices();
+      currentSent = null;
+      lbSentences.Items.Clear();
+      lbSentences.Items.AddRange(currentDoc.sents.ToArray());
+      if (lbSentences.Items.Count > 0)
+        lbSentences.SelectedIndex = 0;
+      RedrawSentence();
+    }
+
+    /// <summary>
+    /// Draws the current sentence, read-only, into the picture box, which takes its size.
+    /// </summary>
+    void RedrawSentence()
+    {
+      if (pbSentence.Image != null)
+        pbSentence.Image.Dispose();
+      pbSentence.Image = null;
+      if (currentSent == null)
+        return;
+      Bitmap bm = new Bitmap(10, 10);
+      TSentenceLayouter2 layouter = new TSentenceLayouter2(splitMain.Panel2.ClientSize.Width, splitMain.Panel2.ClientSize.Height,
+        TSaveSettings2.settings.GetWordFont(), Graphics.FromImage(bm), null, upperLinkType, lowerLinkType, displayedChunkTypes,
+        TSentenceLayouter2.ShowLemmas.No, TSentenceLayouter2.ShowAna.No, TSentenceLayouter2.ShowUpos.No, eyeAbove, eyeBelow, null, null);
+      layouter.Layout(currentSent);
+      bm.Dispose();
+      bm = new Bitmap(Math.Max(1, layouter.xMaxUsed), Math.Max(1, layouter.yMaxUsed));
+      Graphics g = Graphics.FromImage(bm);
+      g.Clear(Color.White);
+      layouter.Draw(g, new TSentDrawExtra());
+      g.Dispose();
+      pbSentence.Image = bm;
+    }
+
+    /// <summary>
+    /// Opens the selected sentence in a sentence editor, or brings its open editor to the front.
+    /// </summary>
+    internal void OpenEditor()
+    {
+      TSentence2 sent = lbSentences.SelectedItem as TSentence2;
+      if (sent == null)
+        return;
+      if (Globalno.editForms.ContainsKey(sent.id))
+      {
+        Globalno.editForms[sent.id].Activate();
+        return;
+      }
+      bool ok;
+      EditForm editForm = new EditForm(fileName, sent, currentDoc, upperLinkType, lowerLinkType, displayedChunkTypes,
+        false, false, false, out ok, eyeAbove, eyeBelow);
+      if (!ok)
+        return;
+      Globalno.editForms[sent.id] = editForm;
+      editForm.Show();
+    }
+
+    /// <summary>
+    /// Makes the sentence the current one: selected in the list and drawn. An unknown id does
+    /// nothing.
+    /// </summary>
+    public void ShowSentence(string sentenceId)
+    {
+      TSentence2 sent;
+      if (!currentDoc.sentsById.TryGetValue(sentenceId, out sent))
+        return;
+      lbSentences.SelectedItem = sent;
+    }
+
+    public void ShowChunk(string chunkId)
+    {
+      if (currentSent == null)
+        return;
+      currentSent.UnselectAll();
+      TChunk2 chunk = currentSent.GetChunkById(chunkId);
+      if (chunk != null)
+        chunk.selected = true;
+      RedrawSentence();
+    }
+
+    /// <summary>
+    /// Selects the links of the current sentence from widFrom to widTo (and from widTo to widFrom
+    /// when eitherDirection is set). The ids are those of sent.words, so the source element's
+    /// own ids are accepted too.
+    /// </summary>
+    public void ShowLink(string widFrom, string widTo, bool unselectOthers, bool eitherDirection)
+    {
+      if (currentSent == null)
+        return;
+      if (unselectOthers)
+        currentSent.UnselectAll();
+      TWordInSentence2 wordFrom = currentSent.GetWordById(widFrom, true);
+      TWordInSentence2 wordTo = currentSent.GetWordById(widTo, true);
+      if (wordFrom != null && wordTo != null)
+      {
+        string from = wordFrom.GetIdWithoutEyeOfGodSuffix(), to = wordTo.GetIdWithoutEyeOfGodSuffix();
+        foreach (TLink2 link in currentSent.links)
+          if ((link.wFrom == from && link.wTo == to) || (eitherDirection && link.wFrom == to && link.wTo == from))
+            link.selected = true;
+      }
+      RedrawSentence();
+    }
+
+    /// <summary>
+    /// Called by a sentence editor whose file name changed (Save as, or a CoNLL-U document
+    /// converted to XML on save); the other editors follow.
+    /// </summary>
+    public void OnSaveAs(string newFileName)
+    {
+      fileName = newFileName;
+      Text = Path.GetFileName(fileName) + " - " + baseCaption;
+      foreach (EditForm editForm in Globalno.editForms.Values)
+        editForm.OnFileNameChanged(newFileName);
+    }
+
+    /// <summary>
+    /// Called by a sentence editor after a save: the document's sentence was changed in place.
+    /// </summary>
+    public void OnSentenceSaved()
+    {
+      lbSentences.BeginUpdate();
+      for (int i = 0; i < lbSentences.Items.Count; i++)
+        lbSentences.Items[i] = currentDoc.sents[i]; // the list shows the sentence's new text
+      lbSentences.EndUpdate();
+      RedrawSentence();
+    }
+
+    void mnuOpen_Click(object sender, EventArgs e)
+    {
+      if (dlgOpen.ShowDialog(this) == DialogResult.OK)
+        OpenDocument(dlgOpen.FileName);
+    }
+
+    void mnuExit_Click(object sender, EventArgs e)
+    {
+      Close();
+    }
+
+    void mnuSearchLinks_Click(object sender, EventArgs e)
+    {
+      if (LinkSearchForm.g_LinkSearchForm != null)
+        LinkSearchForm.g_LinkSearchForm.Activate();
+      else
+        new LinkSearchForm().Show(this);
+    }
+
+    void mnuSearchChunks_Click(object sender, EventArgs e)
+    {
+      if (ChunkSearchForm.g_ChunkSearchForm != null)
+        ChunkSearchForm.g_ChunkSearchForm.Activate();
+      else
+        new ChunkSearchForm().Show(this);
+    }
+
+    void mnuSettings_Click(object sender, EventArgs e)
+    {
+      if (!new SettingsForm2().ShowDlg(this))
+        return;
+      foreach (EditForm editForm in Globalno.editForms.Values)
+        editForm.OnSettingsChanged();
+      InitDisplayChoices();
+      RedrawSentence();
+    }
+
+    void lbSentences_SelectedIndexChanged(object sender, EventArgs e)
+    {
+      currentSent = lbSentences.SelectedItem as TSentence2;
+      RedrawSentence();
+    }
+
+    void lbSentences_DoubleClick(object sender, EventArgs e)
+    {
+      OpenEditor();
+    }
+
+    void lbSentences_KeyDown(object sender, KeyEventArgs e)
+    {
+      if (e.KeyCode == Keys.Enter)
+      {
+        OpenEditor();
+        e.Handled = true;
+      }
+    }
+
+    void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+    {
+      e.Cancel = !CloseEditors();
+    }
+  } // MainForm
+
   /// <summary>
   /// Fixes the values of missing xml:id atributes of sentence and word elements
   /// of the input XML document

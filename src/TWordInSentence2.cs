@@ -8,6 +8,8 @@ using System.Drawing;
 
 namespace SentenceMarkup
 {
+    public enum TWordProperty2 { Surface, Ana, Lemma, Upos }
+
     /// <summary>
     /// One token of a sentence: the data that is saved to files, plus layout results that
     /// ClrPrivateFields resets and that are never copied between objects.

@@ -9,6 +9,9 @@ using System.Windows.Forms;
 
 namespace SentenceMarkup
 {
+	public enum TChunkOverlap { None, Nested, Any }
+	public enum TLinkTypeWeight { Normal }
+
 	public class Xml
 	{
 		public const string Tag_Choice = "choice";
@@ -144,6 +147,8 @@ namespace SentenceMarkup
 				XmlElement e = (XmlElement) o;
 				cts.Add(new TChunkType2(e));
 			}
+			// No settings file yet (an empty document): the attributes read below are all absent.
+			if (doc.DocumentElement == null) doc.AppendChild(doc.CreateElement("settings"));
 			this.fnMsdList = doc.DocumentElement.GetAttribute("fnMsdList");
 			this.forceMsdFromList = doc.DocumentElement.GetAttribute("forceMsdFromList") == "true";
 			// Needs fnMsdList to be set first, because it reads the file that this attribute
