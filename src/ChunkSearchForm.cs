@@ -536,7 +536,7 @@ namespace SentenceMarkup
 
             ComboBox[] cbx = new ComboBox[] 
             {
-                cbMsdA, cbMsdB, cbMsdC, cbMsdD
+                cbMsdA, cbMsdB, cbMsdC, cbMsdD, cbUposA, cbUposB, cbUposC, cbUposD
             };
             foreach (ComboBox cb in cbx) cb.Text = "";
         }

@@ -1850,7 +1850,7 @@ namespace SentenceMarkup
             // coordinates appear scaled down by zoomCoef.
             gBitmap.Transform = new Matrix();
             gBitmap.TranslateTransform(-GetXScrollOfs(), -GetYScrollOfs());
-            gBitmap.ScaleTransform(1f / (float)zoomCoef, 1f / (float)zoomCoef);
+            gBitmap.ScaleTransform(1f / (float)zoomCoef, 1f / (float)zoomCoef, MatrixOrder.Append);
 
             if (layouter.width != widthBitmap || layouter.height != heightBitmap || forceNewLayouter)
                 layouter = new TSentenceLayouter2(widthBitmap, heightBitmap, GetWordFont(), gBitmap, null,
@@ -2063,6 +2063,7 @@ namespace SentenceMarkup
                         linkToChange.type = newTag.type;
                         linkToChange.subType = newTag.subType;
                         SetMostRecentlyUsed(linkToChange.type);
+                        SetDirty();
                         RefreshNow();
                         found = true;
                         break;
@@ -2551,7 +2552,7 @@ namespace SentenceMarkup
                 {
                     TLink2 link = (TLink2)sent.links[linkDragHt.linkIdx];
                     string oldw = (linkDragHt.linkStart ? link.wFrom : link.wTo);
-                    string neww = sent.words[linkDragNew].id;
+                    string neww = sent.words[linkDragNew].GetIdWithoutEyeOfGodSuffix();
                     if (linkDragHt.linkStart)
                         link.wFrom = neww;
                     else

@@ -1363,7 +1363,7 @@ namespace SentenceMarkup {
 			List<TLinkConstraint>[] constraintStages = new List<TLinkConstraint>[5];
 			for (int i = 0; i <= nNodesUsed; i++)
 				constraintStages[i] = new List<TLinkConstraint>();
-			foreach (TLinkConstraint c in this.linkConstraints) {
+			foreach (TLinkConstraint c in linkConstraints2) {
 				int u = (int)c.from, v = (int)c.to;
 				int uOrder = nodeIndexes[u], vOrder = nodeIndexes[v];
 				int stage = (nodeForEach[u] == nodeForEach[v]) ? Math.Max( uOrder, vOrder ) : nNodesUsed;

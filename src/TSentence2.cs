@@ -380,7 +380,8 @@ namespace SentenceMarkup {
         /// </summary>
         protected void InitFromXml_Links ( XmlElement e ) {
             if ( e.Name == "seg" ) {
-                TChunk2 chunk = new TChunk2 ( GenNewChunkId (), e.GetAttribute ( "type" ), e.GetAttribute ( "subtype" ) );
+                string segId = e.GetAttribute ( "xml:id" ); // a <link> of another chunk may name it
+                TChunk2 chunk = new TChunk2 ( segId != "" ? segId : GenNewChunkId (), e.GetAttribute ( "type" ), e.GetAttribute ( "subtype" ) );
                 if ( TSaveSettings2.settings.GetChunkSubType ( chunk.type, chunk.subType ) == null )
                     throw new Exception ( String.Format ( "Unknown chunk type: <{0} {1}=\"{2}\" {3}=\"{4}\">.", e.Name, "type", chunk.type, "subtype", chunk.subType ) );
                 foreach ( TWordInSentence2 w in words )
@@ -615,23 +616,20 @@ namespace SentenceMarkup {
                 words.Add ( eyeOfGod2 );
             }
 
-            // Collects every <seg>/<link> xml:id, plus the IDs of chunks already present. A link
-            // chunk whose single target is one of these IDs is then treated as pointing at a
-            // sub-chunk, not at a word.
+            // Collects every <seg>/<link> xml:id. A link chunk whose single target is one of these
+            // IDs is then treated as pointing at a sub-chunk, not at a word.
             Dictionary< string, bool > linkIds = new Dictionary< string, bool > ();
             InitFromXml_GatherLinkIds ( elt, linkIds );
             string chunkIdPrefix = GetChunkIdPrefix ();
             // Generated chunk IDs must continue past the highest numeric suffix already in use
-            // under this sentence's prefix. Example: chunks "s1.chunk3" and "s1.chunk7" give a
-            // counter of 8.
+            // under this sentence's prefix. Example: ids "s1.chunk3" and "s1.chunk7" in the file give
+            // a counter of 8.
             chunkIdCounter = 0;
-            foreach ( TChunk2 chunk in chunks ) {
-                if ( chunk.id != null  &&  chunk.id != "" )
-                    linkIds [ chunk.id ] = true;
-                if ( chunk.id == null  ||  !chunk.id.StartsWith ( chunkIdPrefix ) )
+            foreach ( string linkId in linkIds.Keys ) {
+                if ( !linkId.StartsWith ( chunkIdPrefix ) )
                     continue;
                 int n;
-                if ( !int.TryParse ( chunk.id.Substring ( chunkIdPrefix.Length ), out n ) )
+                if ( !int.TryParse ( linkId.Substring ( chunkIdPrefix.Length ), out n ) )
                     continue;
                 if ( n > chunkIdCounter )
                     chunkIdCounter = n;
@@ -989,6 +987,8 @@ namespace SentenceMarkup {
             XmlElement seg = parent.OwnerDocument.CreateElement ( null, "seg", parent.NamespaceURI );
             seg.SetAttribute ( "type", chunk.type );
             seg.SetAttribute ( "subtype", chunk.subType );
+            if ( GetSuperChunk ( chunk.id ) != "" ) // another chunk targets this one by its id
+                seg.SetAttribute ( "xml:id", chunk.id );
             parent.InsertBefore ( seg, firstNode );
             // The indent before the new <seg> becomes the base line for its children. Indent()
             // then pushes every moved line one extraIndent deeper.
@@ -1037,10 +1037,11 @@ namespace SentenceMarkup {
                 if ( chunk.subChunk == null  ||  chunk.subChunk == "" )
                     continue;
                 // The count is incremented on the chunk that has the subChunk, because that chunk
-                // must wait for its sub-chunk. Every subChunk must lie inside the same range, or
-                // the assert fails.
+                // must wait for its sub-chunk. A subChunk outside the range (a <seg> that a <link>
+                // names, when only the <link> chunks are sorted) is in place already.
+                if ( !id2idx.ContainsKey ( chunk.subChunk ) )
+                    continue;
                 ++nIncomingLinks [ idx ];
-                Trace.Assert ( id2idx.ContainsKey ( chunk.subChunk ) );
                 int next = id2idx [ chunk.subChunk ];
                 Trace.Assert ( nextInChain [ next ] < 0 );
                 nextInChain [ next ] = idx;
@@ -1151,21 +1152,22 @@ namespace SentenceMarkup {
                 if ( word.conllLineNo < 0 )
                     continue;
                 string[] f = conllLines [ word.conllLineNo ].Split ( new char [] { '\t' } );
-                // Short lines are padded to the ten CoNLL-U columns, and empty fields become "_".
+                // Short lines are padded to the ten CoNLL-U columns, and empty fields, the word's
+                // own values included, become "_".
                 if ( f.Length < 10 ) {
                     string[] newF = new string [ 10 ];
                     for ( int i = 0;  i < newF.Length;  ++i )
                         newF [ i ] = i < f.Length ? f [ i ] : "";
                     f = newF;
                 }
-                for ( int i = 0;  i < f.Length; ++i )
-                    if ( f [ i ] == null || f [ i ] == "" )
-                        f [ i ] = "_";
                 f[1] = word.surface;
                 f [ 2 ] = word.lemma;
                 f [ 3 ] = word.upos;
                 f [ 4 ] = word.ana;
                 f[5] = word.nonUposFeats;
+                for ( int i = 0;  i < f.Length; ++i )
+                    if ( f [ i ] == null || f [ i ] == "" )
+                        f [ i ] = "_";
                 // HEAD and DEPREL are cleared first, so words with no incoming UD-SYN link come
                 // out as "_".
                 f[6] = "_";
@@ -1287,6 +1289,9 @@ namespace SentenceMarkup {
             Dictionary< string, XmlElement > chunkTypeToLinkGrp = new Dictionary< string, XmlElement > ();
             Dictionary< string, bool > usedChunkIds = new Dictionary< string, bool > (); // A chunk's ID is only serialized if this is the case
             Dictionary< string, bool > usedSuperChunkIds = new Dictionary< string, bool > ();
+            for ( int i = 0;  i < nChunks;  ++i ) // a <seg> that another chunk targets has its ID already
+                if ( chunkWasSaved [ i ]  &&  GetSuperChunk ( chunks [ i ].id ) != "" )
+                    usedChunkIds [ chunks [ i ].id ] = true;
             // Chunks are iterated in list order here, not in the sorted order above. Only the
             // chunks still unsaved are written, one <linkGrp> per chunk type, created the first
             // time that type appears.

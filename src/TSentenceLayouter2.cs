@@ -212,9 +212,11 @@ public TSentHitTest
   rc = Utils.RectFrom2Pts((float)(link.xTo-cxArrowTip/2), (float)yArrowTip, 
     (float)(link.xTo+cxArrowTip/2+1), (float)link.yTo, vertStrikeProxy);
       hit = hit || rc.Contains(x, y); // Trafiliśmy w strzałkę na końcu linka.
-      SizeF dSize = g.MeasureString(link.type, this.font);
+      // The label is measured and placed as Draw writes it: the subtype, below the bar of a link
+      // under the sentence.
+      SizeF dSize = g.MeasureString(link.subType, this.font);
       RectangleF rcLabel = new System.Drawing.RectangleF(
-        new PointF{Y=link.yBar-1-dSize.Height, X=0.5f*(link.xFrom+link.xTo-dSize.Width)},
+        new PointF{Y=link.isUnderLink? link.yBar+1: link.yBar-1-dSize.Height, X=0.5f*(link.xFrom+link.xTo-dSize.Width)},
         dSize);
       hit = hit || rcLabel.Contains(x,y);
       // While dragging a new link, link hits are ignored so the press can fall through to the word
@@ -429,8 +431,8 @@ public void
     // frames.
     if(haveExtraFrom && haveExtraTo)
     { Region oldClipping = g.Clip.Clone();
-      g.Clip.Exclude(sent.words[extra.addLinkFrom].rcWordTotal);
-      g.Clip.Exclude(sent.words[extra.addLinkTo].rcWordTotal);
+      g.ExcludeClip(sent.words[extra.addLinkFrom].rcWordTotal);
+      g.ExcludeClip(sent.words[extra.addLinkTo].rcWordTotal);
       g.DrawLine(auxPen, rcExtraFrom.X+rcExtraFrom.Width/2, rcExtraFrom.Y+rcExtraFrom.Height/2,
         rcExtraTo.X+rcExtraTo.Width/2, rcExtraTo.Y+rcExtraTo.Height/2);
       // The saved clip is put back so that later drawing on the same Graphics is not limited.

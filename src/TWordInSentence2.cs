@@ -206,8 +206,7 @@ namespace SentenceMarkup
             this.rcUpos = Rectangle.Empty;
             this.hasRcLemma = false;
             this.hasRcAna = false;
-            // hasRcUpos starts true while hasRcLemma and hasRcAna start false.
-            this.hasRcUpos = true;
+            this.hasRcUpos = false;
             this.cxLemma = -1;
             this.cyLemma = -1;
             this.cxAna = -1;

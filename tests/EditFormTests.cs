@@ -45,6 +45,45 @@ namespace SentenceMarkup.Tests
             TestEnv.Call(editor, handler, TestEnv.Get<PictureBox>(editor, "pbMain"), new MouseEventArgs(MouseButtons.Left, clicks, p.X, p.Y, 0));
         }
 
+        static void Drag(EditForm editor, Point from, Point to)
+        {
+            Mouse(editor, "pbMain_MouseDown", from);
+            Mouse(editor, "pbMain_MouseMove", to);
+            Mouse(editor, "pbMain_MouseUp", to);
+        }
+
+        static TLink2 Link(EditForm editor, string subType)
+        {
+            return Sent(editor).links.Single(l => l.subType == subType);
+        }
+
+        /// <summary>
+        /// A point on the link's bar, a quarter of the way along.
+        /// </summary>
+        static Point On(TLink2 link)
+        {
+            return new Point((3 * link.xFrom + link.xTo) / 4, link.yBar);
+        }
+
+        static ToolStripMenuItem MenuItem(EditForm editor, string menu, string text)
+        {
+            // "tbbByChunkType:NE" is the button of the NE chunk level.
+            ToolStripDropDownItem dropDown = menu.StartsWith("tbbByChunkType:")
+                ? TestEnv.Get<System.Collections.Generic.Dictionary<string, ToolStripSplitButton>>(editor, "tbbByChunkType")[menu.Substring(15)]
+                : TestEnv.Get<ToolStripDropDownItem>(editor, menu);
+            return dropDown.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+        }
+
+        static void Click(EditForm editor, string button)
+        {
+            TestEnv.Get<ToolStripItem>(editor, button).PerformClick();
+        }
+
+        static void Key(EditForm editor, char c)
+        {
+            TestEnv.Call(editor, "EditForm_KeyPress", editor, new KeyPressEventArgs(c));
+        }
+
         [Fact]
         public void DoubleClickEditsTheWord()
         {
@@ -132,6 +171,306 @@ namespace SentenceMarkup.Tests
                             dark++;
                 Assert.True(dark > 100); // words, labels and links
             }
+        }
+    
+        [Fact]
+        public void DisplayChoicesChangeWhatIsLaidOut()
+        {
+            EditForm editor = OpenEditor();
+            TSentence2 sent = Sent(editor);
+            TWordInSentence2 eye = sent.words.Single(w => w.isEyeOfGodUpper);
+            Assert.False(Word(editor, "Anna").hasRcLemma);
+            Assert.False(eye.hasRcUpos); // U is off: no UPOS box, not even under the source element
+
+            Click(editor, "tbbShowLemma");
+            Click(editor, "tbbShowUpos");
+            Assert.True(Word(editor, "Anna").hasRcLemma);
+            Assert.True(Word(editor, "Anna").hasRcUpos);
+            Assert.False(eye.hasRcUpos);
+
+            Assert.False(Link(editor, "ACT").isLaidOut);
+            MenuItem(editor, "tbbLinksBelowMenu", "SRL").PerformClick();
+            Assert.True(Link(editor, "ACT").isLaidOut);
+            Assert.True(Link(editor, "ACT").isLowerLink);
+
+            Assert.True(sent.chunks.Single(c => c.type == "NE").isLaidOut);
+            MenuItem(editor, "tbbChunksMenu", "NE").PerformClick();
+            Assert.False(sent.chunks.Single(c => c.type == "NE").isLaidOut);
+
+            int smallEye = eye.rcSurface.Height;
+            TestEnv.Get<ToolStripDropDownItem>(editor, "tbbEyeOfGod").DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == "Large image").PerformClick();
+            Assert.Equal(TEyeDisplay.Big, TestEnv.Get<TEyeDisplay>(editor, "eyeAbove"));
+            Assert.True(eye.rcSurface.Height > smallEye);
+            TestEnv.Get<ToolStripDropDownItem>(editor, "tbbEyeOfGod").DropDownItems.OfType<ToolStripMenuItem>().Last(i => i.Text == "Line").PerformClick();
+            Assert.Equal(TEyeDisplay.Line, TestEnv.Get<TEyeDisplay>(editor, "eyeBelow"));
+        }
+
+        [Fact]
+        public void DraggingFromWordToWordAddsALink()
+        {
+            EditForm editor = OpenEditor();
+            MenuItem(editor, "tbbAddUpperLinkMenu", "amod").Checked = true;
+            Drag(editor, At(Word(editor, "Anna")), At(Word(editor, "good")));
+            TLink2 added = Sent(editor).links.Last();
+            Assert.Equal(new[] { "UD-SYN", "amod", "s1.t1", "s1.t4" }, new[] { added.type, added.subType, added.wFrom, added.wTo });
+            Assert.True(added.selected);
+            Assert.True(editor.dirty);
+
+            int n = Sent(editor).links.Count;
+            using (Dialogs d = new Dialogs(Dialogs.Press(DialogResult.No)))
+            {
+                Drag(editor, At(Word(editor, "good")), At(Word(editor, "Anna")));
+                Assert.Equal(new[] { "Add new link" }, d.Captions);
+            }
+            Assert.Equal(n, Sent(editor).links.Count);
+        }
+
+        [Fact]
+        public void LinksAreSelectedAndRetyped()
+        {
+            EditForm editor = OpenEditor();
+            Mouse(editor, "pbMain_MouseDown", On(Link(editor, "nsubj")));
+            Assert.Equal(new[] { "nsubj" }, Sent(editor).links.Where(l => l.selected).Select(l => l.subType));
+
+            Key(editor, 'o'); // the shortcut key of obj
+            Assert.Equal(2, Sent(editor).links.Count(l => l.subType == "obj"));
+            Assert.True(editor.dirty);
+        }
+
+        [Fact]
+        public void DoubleClickRetypesTheLinkAndMarksTheSentenceChanged()
+        {
+            EditForm editor = OpenEditor();
+            MenuItem(editor, "tbbAddUpperLinkMenu", "det").Checked = true;
+            TLink2 link = Link(editor, "nsubj");
+            Mouse(editor, "pbMain_MouseDown", On(link), 2);
+            Assert.Equal("det", link.subType);
+            Assert.True(editor.dirty);
+        }
+
+        [Fact]
+        public void ALinkEndDraggedOntoTheSourceElementPointsAtTheSentence()
+        {
+            EditForm editor = OpenEditor();
+            TLink2 link = Link(editor, "nsubj");
+            TWordInSentence2 eye = Sent(editor).words.Single(w => w.isEyeOfGodUpper);
+            Drag(editor, new Point(link.xFrom, link.yFrom - 1), At(eye));
+            Assert.Equal("s1", link.wFrom);
+            Assert.True(editor.dirty);
+        }
+
+        [Fact]
+        public void ChunksAreAddedAndRetypedByTheLevelsRules()
+        {
+            EditForm editor = OpenEditor();
+            TSentence2 sent = Sent(editor);
+            Word(editor, "book").selected = true;
+            Click(editor, "tbbAddChunk"); // Add on
+            MenuItem(editor, "tbbByChunkType:NE", "LOC").PerformClick();
+            Assert.Equal(new[] { "s1.t5" }, sent.chunks.Single(c => c.subType == "LOC").words);
+            Assert.True(editor.dirty);
+
+            // NE chunks may not overlap: the same word again is offered as a change of type.
+            sent.UnselectAll();
+            Word(editor, "Anna").selected = true;
+            using (new Dialogs(Dialogs.Press(DialogResult.Yes)))
+                MenuItem(editor, "tbbByChunkType:NE", "LOC").PerformClick();
+            Assert.Equal(2, sent.chunks.Count(c => c.subType == "LOC"));
+            Assert.DoesNotContain("PER", sent.chunks.Select(c => c.subType));
+
+            // NE chunks are contiguous: a gap is filled only when the user agrees.
+            sent.UnselectAll();
+            Word(editor, "reads").selected = true;
+            Word(editor, "good").selected = true;
+            int n = sent.chunks.Count;
+            using (new Dialogs(Dialogs.Press(DialogResult.Cancel)))
+                MenuItem(editor, "tbbByChunkType:NE", "PER").PerformClick();
+            Assert.Equal(n, sent.chunks.Count);
+            using (new Dialogs(Dialogs.Press(DialogResult.Yes)))
+                MenuItem(editor, "tbbByChunkType:NE", "PER").PerformClick();
+            Assert.Equal(new[] { "s1.t2", "s1.t3", "s1.t4" }, sent.chunks.Single(c => c.subType == "PER").words);
+
+            // NP chunks may nest but not overlap otherwise.
+            sent.UnselectAll();
+            Word(editor, "reads").selected = true;
+            Word(editor, "a").selected = true;
+            using (Dialogs d = new Dialogs(Dialogs.Press(DialogResult.OK)))
+            {
+                MenuItem(editor, "tbbByChunkType:NP", "NP").PerformClick();
+                Assert.Equal(new[] { "Add new chunk" }, d.Captions);
+            }
+            Assert.Single(sent.chunks, c => c.type == "NP");
+        }
+
+        [Fact]
+        public void DeleteRemovesSelectedLinksAndChunksButNotWords()
+        {
+            EditForm editor = OpenEditor();
+            TSentence2 sent = Sent(editor);
+            Mouse(editor, "pbMain_MouseDown", On(Link(editor, "nsubj")));
+            sent.chunks.Single(c => c.type == "NE").selected = true;
+            TestEnv.Call(editor, "EditForm_KeyDown", editor, new KeyEventArgs(Keys.Delete));
+            Assert.DoesNotContain("nsubj", sent.links.Select(l => l.subType));
+            Assert.Single(sent.chunks);
+            Assert.True(editor.dirty);
+
+            Word(editor, "Anna").selected = true;
+            int n = sent.links.Count;
+            using (Dialogs d = new Dialogs(Dialogs.Press(DialogResult.OK)))
+            {
+                Click(editor, "tbbDelete");
+                Assert.Equal(new[] { "Delete" }, d.Captions);
+            }
+            Assert.Equal(n, sent.links.Count);
+        }
+
+        [Fact]
+        public void BoldTogglesTheSelectedWords()
+        {
+            EditForm editor = OpenEditor();
+            TWordInSentence2 anna = Word(editor, "Anna");
+            int width = anna.cxWord;
+            Mouse(editor, "pbMain_MouseDown", At(anna));
+            Mouse(editor, "pbMain_MouseUp", At(anna));
+            Click(editor, "tbbBoldWords");
+            Assert.True(anna.bold);
+            Assert.True(TestEnv.Get<ToolStripButton>(editor, "tbbBoldWords").Checked);
+            Assert.True(anna.cxWord > width);
+            Click(editor, "tbbBoldWords");
+            Assert.False(anna.bold);
+        }
+
+        [Fact]
+        public void SaveWritesTheSentenceIntoTheXmlFile()
+        {
+            EditForm editor = OpenEditor();
+            MainForm mf = MainForm.g_MainForm;
+            string fn = TestEnv.Get<string>(mf, "fileName");
+            string original = File.ReadAllText(fn);
+            using (new Dialogs(f =>
+            {
+                TestEnv.Find<TextBox>(f, "edSurface").Text = "Hanna";
+                TestEnv.Find<Button>(f, "btnOk").PerformClick();
+            }))
+                Mouse(editor, "pbMain_MouseDown", At(Word(editor, "Anna")), 2);
+            Mouse(editor, "pbMain_MouseDown", On(Link(editor, "punct")));
+            TestEnv.Call(editor, "EditForm_KeyDown", editor, new KeyEventArgs(Keys.Delete));
+            Click(editor, "tbbSave");
+
+            Assert.False(editor.dirty);
+            Assert.Equal(original, File.ReadAllText(Path.ChangeExtension(fn, ".bak")));
+            TDocument2 reread = new TDocument2();
+            reread.InitFromXml(fn);
+            Assert.Equal(" Hanna reads a good book .", reread.sents[0].GetSentenceSurfaceForSearchResults());
+            Assert.DoesNotContain("punct", reread.sents[0].links.Select(l => l.subType));
+            Assert.Equal(7, reread.sents[1].links.Count);
+            Assert.Equal("[s1] Hanna reads a good book .", TestEnv.Find<ListBox>(mf, "lbSentences").Items[0].ToString());
+        }
+
+        [Fact]
+        public void SaveReplacesTheCoNllURecord()
+        {
+            EditForm editor = OpenEditor("example.conllu");
+            string fn = TestEnv.Get<string>(MainForm.g_MainForm, "fileName");
+            string[] original = File.ReadAllLines(fn);
+            MenuItem(editor, "tbbAddUpperLinkMenu", "amod").Checked = true;
+            Mouse(editor, "pbMain_MouseDown", On(Link(editor, "det")), 2);
+            Click(editor, "tbbSave");
+
+            string[] saved = File.ReadAllLines(fn);
+            Assert.Equal("3\ta\ta\tDET\tDi\t_\t4\tamod\t_\t_", saved[5]);
+            Assert.Equal(original.Where((l, i) => i != 5), saved.Where((l, i) => i != 5));
+        }
+
+        [Fact]
+        public void ACoNllUSentenceWithChunksIsSavedAsXmlAndTheOtherEditorsFollow()
+        {
+            EditForm first = OpenEditor("example.conllu");
+            MainForm mf = MainForm.g_MainForm;
+            string conllu = TestEnv.Get<string>(mf, "fileName");
+            string original = File.ReadAllText(conllu);
+            TestEnv.Find<ListBox>(mf, "lbSentences").SelectedIndex = 1;
+            mf.OpenEditor();
+            EditForm second = Globalno.editForms["c2"];
+
+            Word(first, "book").selected = true;
+            Click(first, "tbbAddChunk");
+            MenuItem(first, "tbbByChunkType:NE", "PER").PerformClick();
+            using (Dialogs d = new Dialogs(Dialogs.Press(DialogResult.Yes)))
+            {
+                Click(first, "tbbSave");
+                Assert.Equal(new[] { "Error saving to CONLL" }, d.Captions);
+            }
+            string xml = Path.ChangeExtension(conllu, ".xml");
+            Assert.Equal(xml, TestEnv.Get<string>(mf, "fileName"));
+            Assert.Equal(xml, TestEnv.Get<string>(second, "fileName"));
+
+            MenuItem(second, "tbbAddUpperLinkMenu", "amod").Checked = true;
+            Mouse(second, "pbMain_MouseDown", On(Link(second, "det")), 2);
+            Click(second, "tbbSave");
+            Assert.Equal(original, File.ReadAllText(conllu));
+            TDocument2 reread = new TDocument2();
+            reread.InitFromXml(xml);
+            Assert.Equal("s1.t4", reread.sentsById["c1"].chunks.Single().words.Single().Replace("c1.4", "s1.t4"));
+            Assert.Contains("amod", reread.sentsById["c2"].links.Select(l => l.subType));
+        }
+
+        [Fact]
+        public void ZoomedAndScrolledTheClickHitsWhatIsDrawnThere()
+        {
+            EditForm editor = OpenEditor();
+            editor.ClientSize = new Size(250, 300);
+            TestEnv.Set(editor, "zoomLevel", -5); // larger
+            TestEnv.Call(editor, "RefreshNow");
+            HScrollBar sb = TestEnv.Get<HScrollBar>(editor, "sbBottom");
+            Assert.True(sb.Visible);
+            sb.Value = 60;
+            TestEnv.Get<VScrollBar>(editor, "sbMain").Value = 100;
+            int xScroll = (int)TestEnv.Call(editor, "GetXScrollOfs"), yScroll = (int)TestEnv.Call(editor, "GetYScrollOfs");
+            Assert.True(xScroll > 0 && yScroll > 0);
+            double zoom = Math.Pow(1.1, -5);
+            TWordInSentence2 reads = Word(editor, "reads");
+            // Where the hit test puts the middle of the word: (p - scroll) / zoom.
+            Point p = new Point((int)((At(reads).X - xScroll) / zoom), (int)((At(reads).Y - yScroll) / zoom));
+            Bitmap drawn = TestEnv.Get<Bitmap>(editor, "bmOffscreen");
+            Color c = drawn.GetPixel(p.X, p.Y);
+            Assert.True(c.B > c.R + 30, c.ToString()); // inside the blue word box
+
+            Mouse(editor, "pbMain_MouseDown", p);
+            Assert.True(reads.selected);
+        }
+
+        [Fact]
+        public void DraggingPastTheEdgeScrollsAndTheWheelScrollsAlongTheRow()
+        {
+            EditForm editor = OpenEditor();
+            editor.ClientSize = new Size(250, 300);
+            TestEnv.Call(editor, "RefreshNow");
+            HScrollBar sb = TestEnv.Get<HScrollBar>(editor, "sbBottom");
+            Assert.True(sb.Visible);
+            TestEnv.Call(editor, "pbMain_MouseWheel", editor, new MouseEventArgs(MouseButtons.None, 0, 0, 0, -120));
+            Assert.True(sb.Value > 0);
+
+            sb.Value = 0;
+            PictureBox pb = TestEnv.Get<PictureBox>(editor, "pbMain");
+            Mouse(editor, "pbMain_MouseDown", At(Word(editor, "Anna")));
+            Cursor.Position = pb.PointToScreen(new Point(pb.ClientSize.Width + 20, 10));
+            TestEnv.Call(editor, "dragTimer_Tick", null, EventArgs.Empty);
+            Assert.Equal(19, sb.Value);
+        }
+
+        [Fact]
+        public void ClosingAChangedEditorAsksFirst()
+        {
+            EditForm editor = OpenEditor();
+            TestEnv.Call(editor, "SetDirty");
+            using (new Dialogs(Dialogs.Press(DialogResult.Cancel)))
+                editor.Close();
+            Assert.True(editor.Visible);
+            using (new Dialogs(Dialogs.Press(DialogResult.No)))
+                editor.Close();
+            Assert.True(editor.IsDisposed);
+            Assert.Empty(Globalno.editForms);
         }
     }
 }

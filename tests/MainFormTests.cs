@@ -178,5 +178,37 @@ namespace SentenceMarkup.Tests
             Assert.True(editor.IsDisposed);
             Assert.Empty(Globalno.editForms);
         }
+    
+        [Fact]
+        public void LinkSearchSkipsAConstraintRowThatIsNotFilledIn()
+        {
+            string dir = TestEnv.NewFolder();
+            MainForm mf = TestEnv.Start(dir, "example.xml");
+            LinkSearchForm ls = new LinkSearchForm();
+            ls.Show(mf);
+            TestEnv.Find<ComboBox>(ls, "cbUposA").Text = "PROPN";
+            TestEnv.Call(ls, "btnOmejitevDodaj_Click", null, EventArgs.Empty);
+            TestEnv.Call(ls, "btnIsci_Click", null, EventArgs.Empty);
+            Panel row = TestEnv.Find<Panel>(ls, "panelOmejitve").Controls.OfType<Panel>().Single();
+            Assert.NotEqual(TestEnv.Get<Panel>(ls, "panelOmejitev").BackColor, row.BackColor);
+            Assert.Equal(3, TestEnv.Find<ListView>(ls, "lvResults").Items.Count); // Anna, Ljubljana, Slovenia
+        }
+
+        [Fact]
+        public void ChunkSearchClearEmptiesEveryFilter()
+        {
+            string dir = TestEnv.NewFolder();
+            MainForm mf = TestEnv.Start(dir, "example.xml");
+            ChunkSearchForm cs = new ChunkSearchForm();
+            cs.Show(mf);
+            ListView results = TestEnv.Find<ListView>(cs, "lvResults");
+            TestEnv.Find<ComboBox>(cs, "cbUposB").Text = "PROPN";
+            TestEnv.Find<ComboBox>(cs, "cbMsdA").Text = "Ncsn";
+            TestEnv.Call(cs, "btnIsci_Click", null, EventArgs.Empty);
+            Assert.Empty(results.Items);
+            TestEnv.Call(cs, "btnClear_Click", null, EventArgs.Empty);
+            TestEnv.Call(cs, "btnIsci_Click", null, EventArgs.Empty);
+            Assert.Equal(5, results.Items.Count);
+        }
     }
 }
