@@ -115,7 +115,16 @@ namespace SentenceMarkup.Tests
             foreach (string cb in new[] { "cbOmejitevObstaja", "cbOmejitevOd" })
                 ((ComboBox)row.Controls[cb]).SelectedIndex = 0; // exists, A
             ((ComboBox)row.Controls["cbOmejitevDo"]).SelectedIndex = 1; // B
-            ((TextBox)row.Controls["edOmejitevOpis"]).Text = "UD-SYN:obj";
+            using (new Dialogs(f =>
+            {
+                Assert.True(TestEnv.Find<RadioButton>(f, "rbAny").Checked); // a new constraint is "any"
+                TestEnv.Find<ComboBox>(f, "cbType").SelectedItem = "UD-SYN";
+                TestEnv.Find<ComboBox>(f, "cbSubtype").SelectedItem = "obj";
+                TestEnv.Find<RadioButton>(f, "rbXY").Checked = true;
+                TestEnv.Find<Button>(f, "btnOk").PerformClick();
+            }))
+                ((Button)row.Controls["btnOmejitevEdit"]).PerformClick();
+            Assert.Equal("UD-SYN:obj", ((TextBox)row.Controls["edOmejitevOpis"]).Text);
             TestEnv.Call(ls, "btnIsci_Click", null, EventArgs.Empty);
 
             ListView results = TestEnv.Find<ListView>(ls, "lvResults");

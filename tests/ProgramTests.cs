@@ -26,6 +26,23 @@ namespace SentenceMarkup.Tests
             Assert.Empty(mf.currentDoc.sents);
         }
 
+        [Fact]
+        public void TheProgramStartsAndKeepsRunning()
+        {
+            string dir = TestEnv.NewFolder(withSettings: false);
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + TestEnv.Exe + "\"");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardError = true;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(dir, "config");
+            using (Process p = Process.Start(psi))
+            {
+                bool exited = p.WaitForExit(4000);
+                if (!exited)
+                    p.Kill();
+                Assert.False(exited, p.StandardError.ReadToEnd());
+            }
+        }
+
         static int Export(string dir, out string output, params string[] args)
         {
             ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + TestEnv.Exe + "\" --settingsXml settings.xml --inFile example.xml --outFile out.png --wordFontName \"DejaVu Sans\" " + string.Join(" ", args));
