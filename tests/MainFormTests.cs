@@ -135,6 +135,19 @@ namespace SentenceMarkup.Tests
             using (new Dialogs(Dialogs.ChooseFile(txt)))
                 TestEnv.Call(ls, "btnSave_Click", null, EventArgs.Empty);
             Assert.StartsWith("s1\treads/read/Vmpr3s/VERB/s1.t2\tbook/book/Ncsn/NOUN/s1.t5\tsrl:PAT, ud-syn:obj\t Anna reads a good book .", File.ReadAllLines(txt)[1]);
+            string xml = Path.Combine(dir, "results.xml");
+            using (new Dialogs(Dialogs.ChooseFile(xml)))
+                TestEnv.Call(ls, "btnSave_Click", null, EventArgs.Empty);
+            TDocument2 saved = new TDocument2();
+            saved.InitFromXml(xml);
+            Assert.Equal(new[] { "s1" }, saved.sents.Select(s => s.id));
+            string conllu = Path.Combine(dir, "results.conllu"); // s1 has chunks: not CoNLL-U
+            using (Dialogs d = new Dialogs(Dialogs.ChooseFile(conllu), Dialogs.Press(DialogResult.OK)))
+            {
+                TestEnv.Call(ls, "btnSave_Click", null, EventArgs.Empty);
+                Assert.Equal("Error saving to CONLL", d.Captions.Last());
+            }
+            Assert.False(File.Exists(conllu));
 
             TestEnv.Find<ListBox>(mf, "lbSentences").SelectedIndex = 1;
             results.Items[0].Selected = true;
