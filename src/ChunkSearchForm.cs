@@ -765,8 +765,8 @@ namespace SentenceMarkup
                 }
             }
 
-            LinkConstraintForm linkConstraintForm = new LinkConstraintForm();
-            if (!linkConstraintForm.Show(this, chunkConstraint.type, true)) return;
+            using (LinkConstraintForm linkConstraintForm = new LinkConstraintForm())
+                if (!linkConstraintForm.Show(this, chunkConstraint.type, true)) return;
 
             chunkConstraint.InitEdDesc();
         }

@@ -1806,8 +1806,8 @@ namespace SentenceMarkup {
 				TLinkConstraintType t = TLinkConstraintType.FromString( s );
 				if (t!=null) omejitev.type = t;
 			}
-			LinkConstraintForm form = new LinkConstraintForm();
-			if (!form.Show( this, omejitev.type, false )) return;
+			using (LinkConstraintForm form = new LinkConstraintForm())
+				if (!form.Show( this, omejitev.type, false )) return;
 			omejitev.InitEdDesc();
 		}
 

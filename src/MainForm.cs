@@ -252,8 +252,9 @@ namespace SentenceMarkup
 
     void mnuSettings_Click(object sender, EventArgs e)
     {
-      if (!new SettingsForm2().ShowDlg(this))
-        return;
+      using (SettingsForm2 settingsForm = new SettingsForm2())
+        if (!settingsForm.ShowDlg(this))
+          return;
       foreach (EditForm editForm in Globalno.editForms.Values)
         editForm.OnSettingsChanged();
       InitDisplayChoices();

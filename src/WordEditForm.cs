@@ -20,26 +20,28 @@ namespace SentenceMarkup
         /// </summary>
         public static bool Show(IWin32Window owner, TWordInSentence2 word)
         {
-            WordEditForm form = new WordEditForm();
-            form.edSurface.Text = word.GetProp(TWordProperty2.Surface);
-            form.edLemma.Text = word.GetProp(TWordProperty2.Lemma);
-            // Ana values are offered from the value list of the settings, UPOS values from the
-            // open document.
-            form.cbAna.Items.AddRange(TSaveSettings2.settings.msdList.ToArray());
-            form.cbAna.Text = word.GetProp(TWordProperty2.Ana);
-            List<string> uposValues = new List<string>(MainForm.g_MainForm.currentDoc.uposValues);
-            uposValues.Remove("");
-            uposValues.Sort();
-            form.cbUpos.Items.AddRange(uposValues.ToArray());
-            form.cbUpos.Text = word.GetProp(TWordProperty2.Upos);
-            if (form.ShowDialog(owner) != DialogResult.OK)
-                return false;
+            using (WordEditForm form = new WordEditForm())
+            {
+                form.edSurface.Text = word.GetProp(TWordProperty2.Surface);
+                form.edLemma.Text = word.GetProp(TWordProperty2.Lemma);
+                // Ana values are offered from the value list of the settings, UPOS values from the
+                // open document.
+                form.cbAna.Items.AddRange(TSaveSettings2.settings.msdList.ToArray());
+                form.cbAna.Text = word.GetProp(TWordProperty2.Ana);
+                List<string> uposValues = new List<string>(MainForm.g_MainForm.currentDoc.uposValues);
+                uposValues.Remove("");
+                uposValues.Sort();
+                form.cbUpos.Items.AddRange(uposValues.ToArray());
+                form.cbUpos.Text = word.GetProp(TWordProperty2.Upos);
+                if (form.ShowDialog(owner) != DialogResult.OK)
+                    return false;
 
-            word.SetProp(TWordProperty2.Surface, form.edSurface.Text);
-            word.SetProp(TWordProperty2.Lemma, form.edLemma.Text);
-            word.SetProp(TWordProperty2.Ana, form.cbAna.Text);
-            word.SetProp(TWordProperty2.Upos, form.cbUpos.Text);
-            return true;
+                word.SetProp(TWordProperty2.Surface, form.edSurface.Text);
+                word.SetProp(TWordProperty2.Lemma, form.edLemma.Text);
+                word.SetProp(TWordProperty2.Ana, form.cbAna.Text);
+                word.SetProp(TWordProperty2.Upos, form.cbUpos.Text);
+                return true;
+            }
         }
 
         /// <summary>

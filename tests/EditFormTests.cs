@@ -139,6 +139,19 @@ namespace SentenceMarkup.Tests
             using (new Dialogs(typeAndOk("")))
                 Mouse(editor, "pbMain_MouseDown", At(book), 2);
             Assert.Equal("", book.ana);
+
+            // Refused twice, then cancelled: the dialogs that owned the message boxes are disposed,
+            // so collecting them cannot lay out a dialog whose font is gone (under Mono that ends
+            // the program, though the test host lets it pass).
+            System.Collections.Generic.List<Form> refusing = new System.Collections.Generic.List<Form>();
+            for (int i = 0; i < 2; i++)
+                using (new Dialogs(f => { refusing.Add(f); typeAndOk("Agp")(f); }, Dialogs.Press(DialogResult.OK), Dialogs.Press(DialogResult.Cancel)))
+                    Mouse(editor, "pbMain_MouseDown", At(book), 2);
+            Assert.True(refusing.Count == 2 && refusing.All(f => f.IsDisposed));
+            refusing.Clear();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal("", book.ana);
         }
 
         [Fact]

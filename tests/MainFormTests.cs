@@ -88,12 +88,15 @@ namespace SentenceMarkup.Tests
             MainForm mf = TestEnv.Start(dir, "example.xml");
             mf.OpenEditor();
             EditForm editor = Globalno.editForms["s1"];
+            Form dialog = null;
             using (new Dialogs(f =>
             {
+                dialog = f;
                 TestEnv.Get<TSaveSettings2>(f, "settings").GetLinkType("UD-SYN").AddSubType("xcomp", "x", Color.Red);
                 TestEnv.Find<Button>(f, "btnOk").PerformClick();
             }))
                 TestEnv.Call(mf, "mnuSettings_Click", null, EventArgs.Empty);
+            Assert.True(dialog.IsDisposed); // its message boxes and file dialogs go with it
 
             Assert.NotNull(TSaveSettings2.settings.GetLinkSubType("UD-SYN", "xcomp"));
             Assert.Contains("name=\"xcomp\"", File.ReadAllText(TSaveSettings2.GetFileName()));
@@ -115,8 +118,10 @@ namespace SentenceMarkup.Tests
             foreach (string cb in new[] { "cbOmejitevObstaja", "cbOmejitevOd" })
                 ((ComboBox)row.Controls[cb]).SelectedIndex = 0; // exists, A
             ((ComboBox)row.Controls["cbOmejitevDo"]).SelectedIndex = 1; // B
+            Form dialog = null;
             using (new Dialogs(f =>
             {
+                dialog = f;
                 Assert.True(TestEnv.Find<RadioButton>(f, "rbAny").Checked); // a new constraint is "any"
                 TestEnv.Find<ComboBox>(f, "cbType").SelectedItem = "UD-SYN";
                 TestEnv.Find<ComboBox>(f, "cbSubtype").SelectedItem = "obj";
@@ -124,6 +129,7 @@ namespace SentenceMarkup.Tests
                 TestEnv.Find<Button>(f, "btnOk").PerformClick();
             }))
                 ((Button)row.Controls["btnOmejitevEdit"]).PerformClick();
+            Assert.True(dialog.IsDisposed);
             Assert.Equal("UD-SYN:obj", ((TextBox)row.Controls["edOmejitevOpis"]).Text);
             TestEnv.Call(ls, "btnIsci_Click", null, EventArgs.Empty);
 
