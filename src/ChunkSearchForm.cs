@@ -370,9 +370,7 @@ namespace SentenceMarkup
             
             foreach (TSentence2 sent in MainForm.g_MainForm.currentDoc.sents)
             {
-                // A sentence with a null links list ends the whole search here, skipping the
-                // EndUpdate call at the bottom and leaving the list view in update mode.
-                if (sent.links == null) return;
+                if (sent.links == null) continue;
 
                 int numWords = sent.words.Count;
                 int numLinks = sent.links.Count;

@@ -289,9 +289,9 @@ namespace SentenceMarkup {
       // Draw the inner rectangle X
       Rectangle R1 = new Rectangle();
       // For a 228 by 140 client area, R is (8, 8, 212, 124). R1 then starts at (61, 24) and is 151
-      // wide and 63 high. R2 is 23 high, 34 wide, at (170, 56). Integer division drops the halves.
+      // wide and 100 high. R2 is 42 high, 63 wide, at (141, 74). Integer division drops the halves.
       R1.X = R.X + R.Width/4;  R1.Y = R.Y+16;
-      R1.Width = R.Right-R1.X-8;  R1.Height = R.Bottom-R1.X-8;
+      R1.Width = R.Right-R1.X-8;  R1.Height = R.Bottom-R1.Y-8;
       gr.FillRectangle(
         new SolidBrush(righthalf ? leftColour : rightColour),
         R1);

@@ -1380,7 +1380,7 @@ namespace SentenceMarkup {
 			// All per-sentence tables below use word indexes within this sentence. Pair keys are u
 			// * nWords + v.
 			foreach (TSentence2 sent in MainForm.g_MainForm.currentDoc.sents) {
-				if (sent.links == null) return;
+				if (sent.links == null) continue;
 				int nWords = sent.words.Count;
 				int nLinks = sent.links.Count;
 				Dictionary<int, int>[] allCandsD = new Dictionary<int, int>[4];
@@ -1416,11 +1416,12 @@ namespace SentenceMarkup {
 					// Each chunk is stored like a set of links between every ordered pair of its
 					// words, including a word with itself. This lets the same type constraints
 					// match chunk membership. Each unordered pair is visited once and written in
-					// both directions.
+					// both directions; a word that cannot be found is left out, as for links.
 					for (int k1 = 0; k1 < m; k1++)
 						for (int k2 = 0; k2 <= k1; k2++) {
 							int u = ii[k1];
 							int v = ii[k2];
+							if (u < 0 || v < 0) continue;
 							int uv = u * nWords + v;
 							if (!allLinksD.ContainsKey( uv )) allLinksD.Add( uv, new List<TLinkTag>() );
 							allLinksD[uv].Add( new TLinkTag( ch.type, ch.subType ) );

@@ -800,8 +800,8 @@ namespace SentenceMarkup
       settings.IgnoreWhitespace = false;
 
       XmlReader reader = XmlReader.Create(fn, settings);
-      doc.Load(reader);
-      reader.Close();
+      try { doc.Load(reader); }
+      finally { reader.Close(); }
       reader = null;
 
       // The document may be saved and ids filled in before sentences are built, so every sentence

@@ -150,6 +150,7 @@ namespace SentenceMarkup
         // The first pass only measures: the 10 by 10 bitmap exists to give the layouter a Graphics
         // object, and xMaxUsed/yMaxUsed become the natural size in unscaled units.
         imgWidth = layouter.xMaxUsed; imgHeight = layouter.yMaxUsed;
+        g.Dispose();
         image.Dispose();
         // The resolution grows with the scale, so the printed size of the image does not depend on
         // the scale. With scaleCoef 2.5 the file gets 180 dpi.
@@ -191,6 +192,7 @@ namespace SentenceMarkup
         layouter.Draw(g, new TSentDrawExtra());
         image.SetResolution(dpi, dpi);
         image.Save(outFile);
+        g.Dispose();
         image.Dispose();
       }
       catch(Exception e)

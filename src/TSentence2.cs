@@ -772,7 +772,7 @@ namespace SentenceMarkup {
                 string relation = fields.Length <= 7 ? "" : fields [ 7 ];
                 if ( relation == null || relation == "_" )
                     relation = "";
-                if ( head == "" )
+                if ( head == ""  &&  relation == "" )
                     continue;
                 // HEAD and DEPREL must both be present or both be absent. "_" counts as absent.
                 if ( head != "" && relation == "" )

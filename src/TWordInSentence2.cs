@@ -498,9 +498,8 @@ namespace SentenceMarkup
                     if (part == null || part == "")
                         continue;
                     part = part.Trim();
-                    // Unlike SplitMsd, this match is case-sensitive and tests the trimmed part, so
-                    // a part that starts with "upostag=" is not found and a second tag gets added.
-                    if (part.StartsWith(UposPrefix)) {
+                    // As in SplitMsd, the prefix match ignores case.
+                    if (part.StartsWith(UposPrefix, StringComparison.InvariantCultureIgnoreCase)) {
                         parts[i] = UposPrefix + newUpos;
                         updated = true;
                     }

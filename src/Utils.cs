@@ -53,8 +53,8 @@ namespace SentenceMarkup
 						i += 3;
 						while (i < n) {
 							char ch = s[i];
-							if (('A' <= ch) && (ch <= 'Z')) code = 16 * code + (ch - 'A') + 10;
-							else if (('a' <= ch) && (ch <= 'z')) code = 16 * code + (ch - 'a') + 10;
+							if (('A' <= ch) && (ch <= 'F')) code = 16 * code + (ch - 'A') + 10;
+							else if (('a' <= ch) && (ch <= 'f')) code = 16 * code + (ch - 'a') + 10;
 							else if (('0' <= ch) && (ch <= '9')) code = 16 * code + (ch - '0');
 							else {
 								if (ch == ';') {

@@ -410,7 +410,7 @@ namespace SentenceMarkup
 			}
 			
 			if (item == null)
-				lvTypes.Items.Add(item1);
+				lvTypes.Items.Insert(0, item1);
 			else
 			{
 				// The new row goes after the last subtype row of the selected group, so it cannot

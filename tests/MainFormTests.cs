@@ -89,14 +89,21 @@ namespace SentenceMarkup.Tests
             mf.OpenEditor();
             EditForm editor = Globalno.editForms["s1"];
             Form dialog = null;
+            bool newLevelOnTop = false;
             using (new Dialogs(f =>
             {
                 dialog = f;
-                TestEnv.Get<TSaveSettings2>(f, "settings").GetLinkType("UD-SYN").AddSubType("xcomp", "x", Color.Red);
+                TSaveSettings2 edited = TestEnv.Get<TSaveSettings2>(f, "settings");
+                edited.GetLinkType("UD-SYN").AddSubType("xcomp", "x", Color.Red);
+                ListView levels = TestEnv.Find<ListView>(f, "lvTypes");
+                levels.SelectedItems.Clear();
+                TestEnv.Call(f, "tbbAddType_Click", null, EventArgs.Empty);
+                newLevelOnTop = edited.lts[0] == levels.Items[0].Tag;
                 TestEnv.Find<Button>(f, "btnOk").PerformClick();
             }))
                 TestEnv.Call(mf, "mnuSettings_Click", null, EventArgs.Empty);
             Assert.True(dialog.IsDisposed); // its message boxes and file dialogs go with it
+            Assert.True(newLevelOnTop); // added with nothing selected: first in the list and in the data
 
             Assert.NotNull(TSaveSettings2.settings.GetLinkSubType("UD-SYN", "xcomp"));
             Assert.Contains("name=\"xcomp\"", File.ReadAllText(TSaveSettings2.GetFileName()));

@@ -74,6 +74,15 @@ namespace SentenceMarkup.Tests
         }
 
         [Fact]
+        public void AnUposChangeReplacesTheTagWhateverTheCaseOfItsName()
+        {
+            TDocument2 doc = Read("<w xml:id=\"s1.t1\" msd=\"upostag=NOUN|Case=Nom\">Anna</w>");
+            doc.sents[0].words[0].upos = "PROPN";
+            doc = SaveAndReadAgain(doc);
+            Assert.Equal("UPosTag=PROPN|Case=Nom", doc.sents[0].words[0].msd);
+        }
+
+        [Fact]
         public void CoNllULinesHaveNoEmptyColumns()
         {
             TDocument2 doc = Read("<w xml:id=\"s1.t1\" lemma=\"Anna\">Anna</w> <w xml:id=\"s1.t2\" msd=\"UPosTag=VERB\">reads</w>" +
