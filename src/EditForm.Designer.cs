@@ -690,7 +690,7 @@ namespace SentenceMarkup
             // 
             // dlgExportImage
             // 
-            this.dlgExportImage.DefaultExt = "xml";
+            this.dlgExportImage.DefaultExt = "png";
             this.dlgExportImage.Filter = "PNG files (*.png)|*.png|All files  (*.*)|*.*";
             this.dlgExportImage.Title = "Export to a high-resolution image";
             // 

@@ -275,10 +275,8 @@ namespace SentenceMarkup
                     // previous group. Subtypes that share a colour therefore stay visually
                     // grouped.
                     if (lts.color != prevMiBackColor && !firstSub)
-                    {
                         mbUpperOrLower.DropDownItems.Add(new ToolStripSeparator());
-                        prevMiBackColor = lts.color;
-                    }
+                    prevMiBackColor = lts.color;
                     firstSub = false;
                     for (int i = 1; i <= 1; i++)
                     {
@@ -1305,16 +1303,17 @@ namespace SentenceMarkup
                     RefreshNow();
                     return;
                 }
-                // Under the no-overlap rule, the selected words are removed from every chunk in
-                // the sentence, whatever its type, before the new chunk is added.
-                // RemoveUnusedChunks later drops any chunk left empty.
+                // Under the no-overlap rule, the selected words are removed from every other chunk of
+                // this level before the new chunk is added. RemoveUnusedChunks later drops any chunk
+                // left empty.
                 for (int wordIdx = wordIdxMin; wordIdx <= wordIdxMax; wordIdx++)
                 {
                     TWordInSentence2 w = sent.words[wordIdx];
                     if (! w.selected || w.isPunctuation)
                         continue;
                     foreach (TChunk2 c in sent.chunks)
-                        c.words.Remove(w.id);
+                        if (c.type == chunkType)
+                            c.words.Remove(w.id);
                 }
             }
             else if (chunkOverlap == TChunkOverlap.Nested)
@@ -1656,7 +1655,8 @@ namespace SentenceMarkup
             // waiting for a paint message. Before the constructor has made the layouter (a resize
             // while the form scales itself) there is nothing to draw yet.
             if (layouter != null)
-                RenderPbMain(pbMain.CreateGraphics());
+                using (Graphics g = pbMain.CreateGraphics())
+                    RenderPbMain(g);
         }
 
         /// <summary>
@@ -1844,20 +1844,24 @@ namespace SentenceMarkup
 
             Graphics gBitmap = Graphics.FromImage(bmOffscreen);
 
-            gBitmap.FillRectangle(new SolidBrush(pbMain.BackColor),
-                0, 0, widthBitmap, heightBitmap);
+            using (SolidBrush brush = new SolidBrush(pbMain.BackColor))
+                gBitmap.FillRectangle(brush, 0, 0, widthBitmap, heightBitmap);
             // The scroll offset is applied first and then scaled by the inverse zoom, so layout
             // coordinates appear scaled down by zoomCoef.
             gBitmap.Transform = new Matrix();
             gBitmap.TranslateTransform(-GetXScrollOfs(), -GetYScrollOfs());
             gBitmap.ScaleTransform(1f / (float)zoomCoef, 1f / (float)zoomCoef, MatrixOrder.Append);
 
-            if (layouter.width != widthBitmap || layouter.height != heightBitmap || forceNewLayouter)
-                layouter = new TSentenceLayouter2(widthBitmap, heightBitmap, GetWordFont(), gBitmap, null,
+            // The layout area is the zoomed size of the view, as in RefreshNow.
+            int cxLayout = (int)(widthBitmap * zoomCoef), cyLayout = (int)(heightBitmap * zoomCoef);
+            Graphics gOld = layouter.g;
+            if (layouter.width != cxLayout || layouter.height != cyLayout || forceNewLayouter)
+                layouter = new TSentenceLayouter2(cxLayout, cyLayout, GetWordFont(), gBitmap, null,
                     upperLinkType, lowerLinkType, displayedChunkTypes, GetShowLemmas(), GetShowAna(), GetShowUpos(), eyeAbove, eyeBelow, null, null);
             // The layouter's Graphics is changed to the bitmap, so that measuring and drawing use
-            // the same surface.
+            // the same surface. The Graphics it had before is disposed; this one stays until replaced.
             layouter.g = gBitmap;
+            gOld.Dispose();
 
             forceNewLayouter = false;
             layouter.Set(upperLinkType, lowerLinkType, displayedChunkTypes, GetShowLemmas(), GetShowAna(), GetShowUpos(), eyeAbove, eyeBelow, null, null);
@@ -1986,6 +1990,7 @@ namespace SentenceMarkup
         {
             // The hit test maps screen pixels to layout units by multiplying by the zoom factor
             // and adding the scroll offset.
+            layouter.g.Dispose();
             layouter.g = pbMain.CreateGraphics();
             InitTransform(layouter.g);
             TSentHitTest ht = layouter.HitTest(e.X * zoomCoef + GetXScrollOfs(), e.Y * zoomCoef + GetYScrollOfs(), isLinkDrag, zoomCoef);
@@ -2135,6 +2140,7 @@ namespace SentenceMarkup
                 Point mouseCursor = new Point();
                 Win32.GetCursorPos(ref mouseCursor);
                 Win32.ScreenToClient(pbMain.Handle, ref mouseCursor);
+                layouter.g.Dispose();
                 layouter.g = pbMain.CreateGraphics();
                 ht = layouter.HitTest(mouseCursor.X * zoomCoef + GetXScrollOfs(), mouseCursor.Y * zoomCoef + GetYScrollOfs(), isLinkDrag, zoomCoef);
             }
@@ -2246,6 +2252,7 @@ namespace SentenceMarkup
 
         void pbMain_MouseMove(object sender, MouseEventArgs e)
         {
+            layouter.g.Dispose();
             layouter.g = pbMain.CreateGraphics();
             InitTransform(layouter.g);
             TSentHitTest ht = layouter.HitTest(e.X * zoomCoef + GetXScrollOfs(), e.Y * zoomCoef + GetYScrollOfs(), isLinkDrag, zoomCoef);
@@ -2429,6 +2436,7 @@ namespace SentenceMarkup
             //
             // Perform the appropriate action
             //
+            layouter.g.Dispose();
             layouter.g = pbMain.CreateGraphics();
             InitTransform(layouter.g);
             TSentHitTest ht = layouter.HitTest(e.X * zoomCoef + GetXScrollOfs(), e.Y * zoomCoef + GetYScrollOfs(), isLinkDrag, zoomCoef);
@@ -2606,10 +2614,9 @@ namespace SentenceMarkup
         enum CheckWhat { All, One, None };
 
         /// <summary>
-        /// Counts the shortcuts that equal or start with the typed prefix, ignoring case. Only the
-        /// menu whose type is the most recently used one is searched, so with no recently used type
-        /// only a menu of type "" qualifies. CheckWhat One narrows the search to a single named
-        /// type.
+        /// Counts the shortcuts that equal or start with the typed prefix, ignoring case, in the
+        /// menus of the link levels and the displayed chunk levels. CheckWhat One narrows the search
+        /// to a single named type.
         /// </summary>
         void FindMenuItemByShortcut(string shortcut_,
             CheckWhat checkLinks, string linkTypeToCheck,
@@ -2625,10 +2632,6 @@ namespace SentenceMarkup
             nFoundComplete = 0;
             nFoundIncompletePrefix = 0;
 
-            string lastType = "";
-            if (recentlyUsedTypes.Count > 0)
-                lastType = recentlyUsedTypes[0];
-
             for (int iTypeDisplayed = -2; iTypeDisplayed < displayedChunkTypes.Count; iTypeDisplayed++)
             {
                 ToolStripSplitButton ddMenu = null;
@@ -2642,8 +2645,6 @@ namespace SentenceMarkup
                     continue;
 
                 string curType = (iTypeDisplayed == -2 ? upperLinkType : iTypeDisplayed == -1 ? lowerLinkType : displayedChunkTypes[iTypeDisplayed]);
-                if (curType != lastType)
-                    continue;
                 if (iTypeDisplayed == -2)
                 {
                     if (checkLinks == CheckWhat.One && linkTypeToCheck != upperLinkType)
@@ -3497,8 +3498,8 @@ namespace SentenceMarkup
             TSentenceLayouter2 l = new TSentenceLayouter2(cx, cy, GetWordFont(), g, null,
                 upperLinkType, lowerLinkType, displayedChunkTypes, GetShowLemmas(), GetShowAna(), GetShowUpos(), eyeAbove, eyeBelow, null, null);
             l.Layout(sent);
-            cx = layouter.xMaxUsed;
-            cy = layouter.yMaxUsed;
+            cx = l.xMaxUsed;
+            cy = l.yMaxUsed;
 
             bm.Dispose();
 

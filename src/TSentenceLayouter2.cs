@@ -768,6 +768,7 @@ protected void LayoutLinksBetweenRows()
     var wFrom = sent.words[link.iWordFrom];
     var wTo = sent.words[link.iWordTo];
     if(wFrom.row == wTo.row) continue; // To tylko linki w poprzek rzedow.
+    link.yBarRel = -1; // Not placed yet in this pass, whatever an earlier pass gave it.
     // The end in the upper row is estimated from how many links that word already has, and the
     // lower end from the word centre; isRightEstimate tells which way the link runs.
     if(wFrom.row < wTo.row)

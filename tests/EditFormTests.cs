@@ -248,6 +248,15 @@ namespace SentenceMarkup.Tests
             Key(editor, 'o'); // the shortcut key of obj
             Assert.Equal(2, Sent(editor).links.Count(l => l.subType == "obj"));
             Assert.True(editor.dirty);
+
+            // A link's shortcut works also after another level's button was pressed last.
+            TLink2 det = Link(editor, "det");
+            Mouse(editor, "pbMain_MouseDown", On(det));
+            ToolStripSplitButton np = TestEnv.Get<System.Collections.Generic.Dictionary<string, ToolStripSplitButton>>(editor, "tbbByChunkType")["NP"];
+            np.PerformButtonClick();
+            np.HideDropDown();
+            Key(editor, 'm'); // nmod
+            Assert.Equal("nmod", det.subType);
         }
 
         [Fact]
@@ -313,6 +322,14 @@ namespace SentenceMarkup.Tests
                 Assert.Equal(new[] { "Add new chunk" }, d.Captions);
             }
             Assert.Single(sent.chunks, c => c.type == "NP");
+
+            // Words taken into an NE chunk leave the other NE chunks, not the NP chunk.
+            sent.UnselectAll();
+            Word(editor, "good").selected = true;
+            Word(editor, "book").selected = true;
+            MenuItem(editor, "tbbByChunkType:NE", "LOC").PerformClick();
+            Assert.Equal(new[] { "s1.t2", "s1.t3" }, sent.chunks.Single(c => c.subType == "PER").words);
+            Assert.Equal(new[] { "s1.t3", "s1.t4", "s1.t5" }, sent.chunks.Single(c => c.type == "NP").words);
         }
 
         [Fact]
