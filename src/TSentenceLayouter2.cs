@@ -111,25 +111,20 @@ public void Set(  // Chodzi o to, żeby ich nie używać do zmieniania czcionki!
   upperLinkType = upperLinkType_;
   lowerLinkType = lowerLinkType_;
   displayedChunkTypes = new List<string>();
-  foreach(string item_ in displayedChunkTypes_)
-    { string item = item_;
-      displayedChunkTypes.Add(item);
-    }
+  foreach(string item in displayedChunkTypes_)
+    displayedChunkTypes.Add(item);
   extraUpperLinkTypes = new List<string>();
   extraLowerLinkTypes = new List<string>();
   if(extraUpperLinkTypes_ != null)
-  { foreach(string item_ in extraUpperLinkTypes_)
-      { string item = item_;
-        extraUpperLinkTypes.Add(item);
-      }
+  { foreach(string item in extraUpperLinkTypes_)
+      extraUpperLinkTypes.Add(item);
   }
   // A type shown above must never also be shown below, so lowerLinkType is cleared when the upper
   // lists already claim it.
   if(IsUpperLinkType(lowerLinkType)) lowerLinkType = "";
   if(extraLowerLinkTypes_ != null)
-  { foreach(string item_ in extraLowerLinkTypes_)
-    { string item = item_;
-      // Upper types win: an extra lower type that is already an upper type is dropped here.
+  { foreach(string item in extraLowerLinkTypes_)
+    { // Upper types win: an extra lower type that is already an upper type is dropped here.
       if(!IsUpperLinkType(item)) extraLowerLinkTypes.Add(item);
     }
   }
@@ -147,18 +142,16 @@ public void Set(  // Chodzi o to, żeby ich nie używać do zmieniania czcionki!
     linkType = TSaveSettings2.settings.GetLinkType(upperLinkType);
     if(linkType!=null && linkType.mayLinkToEyeOfGod) upperMayLinkToEyeOfGod=true;
     if(extraUpperLinkTypes != null)
-    { foreach(string item_ in extraUpperLinkTypes)
-      { string item = item_;
-        linkType = TSaveSettings2.settings.GetLinkType(item);
+    { foreach(string item in extraUpperLinkTypes)
+      { linkType = TSaveSettings2.settings.GetLinkType(item);
         if(linkType!=null && linkType.mayLinkToEyeOfGod) upperMayLinkToEyeOfGod=true;
       }
     }
     linkType = TSaveSettings2.settings.GetLinkType(lowerLinkType);
     if(linkType!=null && linkType.mayLinkToEyeOfGod) lowerMayLinkToEyeOfGod=true;
     if(extraLowerLinkTypes != null)
-    { foreach(string item_ in extraLowerLinkTypes)
-      { string item = item_;
-        linkType = TSaveSettings2.settings.GetLinkType(item);
+    { foreach(string item in extraLowerLinkTypes)
+      { linkType = TSaveSettings2.settings.GetLinkType(item);
         if(linkType!=null && linkType.mayLinkToEyeOfGod) lowerMayLinkToEyeOfGod=true;
       }
     }
@@ -313,15 +306,14 @@ public void
 
     TChunkSubType2 chType = TSaveSettings2.settings.GetChunkSubType(chunk.type, chunk.subType);
     Color baseColor = chType==null? Color.FromArgb(220, 220, 220): chType.color;
-    Color baseCol = baseColor;
     Color bkgColor = MixColors(baseColor, Color.White, 0.3);
-    Color borderColor = MixColors(baseCol, Color.Black, 0.1);
+    Color borderColor = MixColors(baseColor, Color.Black, 0.1);
     Color bkgInnColor = MixColors(bkgColor, Color.Black, 0.1);
     foreach(TChunkRect2 cr in chunk.bbs)
     {
       // Odd depths use the lightened colour and even depths the base colour, so nested frames
       // alternate and stay apart.
-      Color col = !(chunk.depth>=0 && (chunk.depth%2)!=0) ? baseCol : bkgColor;
+      Color col = !(chunk.depth>=0 && (chunk.depth%2)!=0) ? baseColor : bkgColor;
       Color colBorder = !(chunk.depth>=0 && (chunk.depth%2)!=0) ? borderColor : bkgInnColor;
       bool selected = chunk.selected && !dontShowSelection;
       if(selected)
@@ -493,8 +485,7 @@ protected void LayoutWords()
   int wordsMaxWidth = 0; 
   
   TWordInSentence2 eyeOfGodUpper = null, eyeOfGodLower = null;
-  foreach(TWordInSentence2 word in sent.words) {
-    TWordInSentence2 bufNew = word;
+  foreach(TWordInSentence2 bufNew in sent.words) {
     // Eye words are left out of the normal flow and are placed after the rows are known, as
     // separate rows.
     if(bufNew.isEyeOfGodUpper) { eyeOfGodUpper = bufNew; continue; }
@@ -627,20 +618,18 @@ protected void LayoutLinksWithinRow(int rowNo)
   // Only links with both ends in this row are handled here; cross-row links are handled in
   // LayoutLinksBetweenRows.
   List<TLinkRec2> wsk = new List<TLinkRec2>();
-  foreach(TLink2 itemChk in sent.links)
-  { var item = itemChk;
-    if(!item.isLaidOut) continue;
+  foreach(TLink2 item in sent.links)
+  { if(!item.isLaidOut) continue;
     if(sent.words[item.iWordFrom].row != rowNo || sent.words[item.iWordTo].row != rowNo) continue;
     wsk.Add(new TLinkRec2(item, sent));
   }
   // Shorter links, in word steps within the row, come first, so longer links are stacked above or
   // below the ones they span.
   wsk.Sort();
-  foreach(TLinkRec2 ridxed in wsk)
-  { TLink2 item0 = sent.links[ridxed.iLink];
-    TLink2 item = item0;
+  foreach(TLinkRec2 linkRec in wsk)
+  { TLink2 item = sent.links[linkRec.iLink];
     if(!item.isLaidOut) continue;
-    System.Diagnostics.Debug.Assert(item.linkIdx == ridxed.iLink);
+    System.Diagnostics.Debug.Assert(item.linkIdx == linkRec.iLink);
     TWordInSentence2 w1, w2;
     int ind1 = Math.Min(item.iWordFrom, item.iWordTo), ind2 = Math.Max(item.iWordFrom, item.iWordTo);
     w1 = sent.words[ind1];
@@ -676,10 +665,8 @@ protected void LayoutLinksWithinRow(int rowNo)
 
 protected void LayoutLinks()
 {
-  TWordInSentence2 word;
-  foreach(TWordInSentence2 wordChk in sent.words)
-  { word = wordChk;
-    word.inDeg = 0; word.outDeg = 0;
+  foreach(TWordInSentence2 word in sent.words)
+  { word.inDeg = 0; word.outDeg = 0;
     word.leftLinks = new List<int>(); word.rightLinks = new List<int>();
     word.upLinks = new List<int>(); word.downLinks = new List<int>();
     word.leftLowerLinks = new List<int>(); word.rightLowerLinks = new List<int>();
@@ -798,8 +785,8 @@ protected void LayoutLinksBetweenRows()
   // Cross-row links are placed per bottom row, left to right by the bottom end, so each one sees
   // those already placed.
   wsk.Sort();
-  foreach(TCrossRowLinkRec huck in wsk)
-  { TLink2 link = sent.links[huck.iLink];
+  foreach(TCrossRowLinkRec linkRec in wsk)
+  { TLink2 link = sent.links[linkRec.iLink];
     TWordInSentence2 w1, w2, wUpper, wLower;
     w1 = sent.words[link.iWordFrom];
     w2 = sent.words[link.iWordTo];
@@ -825,9 +812,8 @@ protected void LayoutLinksBetweenRows()
 
     // Links already placed whose bottom row is this one, and whose x range comes within
     // cxMinBetweenLinks of this link, push its bar further up.
-    foreach(TLink2 link0 in sent.links)
-    { var linkOld=link0;
-      if(linkOld.yBarRel<0) continue;
+    foreach(TLink2 linkOld in sent.links)
+    { if(linkOld.yBarRel<0) continue;
       var wOldFrom=sent.words[linkOld.iWordFrom];
       var wOldTo=sent.words[linkOld.iWordTo];
       int wRows=Math.Max(wOldFrom.row, wOldTo.row); // Bottom row of old link.
@@ -947,8 +933,7 @@ protected void RecalcWordWidths()
   for(int row=0; row<nRows; ++row)
   { int x = cxOuterPadding;
     bool first = true;
-    foreach(TWordInSentence2 wordChk in sent.words) {
-      var word = wordChk;
+    foreach(TWordInSentence2 word in sent.words) {
       if(word.row != row) continue;
       int linkCount=word.leftLinks.Count + word.upLinks.Count + word.rightLinks.Count;
       int linkCountLower=word.leftLowerLinks.Count + word.downLinks.Count + word.rightLowerLinks.Count;
@@ -1007,8 +992,7 @@ protected void LayoutRowBaselines()
     int cyMinAbove=0, cyMinBelow=0;
     int cyJustAbove=0, cyJustBelow=0;
     int chunkMaxDepth;
-    foreach(TWordInSentence2 wordChk in sent.words) {
-      TWordInSentence2 word = wordChk;
+    foreach(TWordInSentence2 word in sent.words) {
       if(word.row != row) continue;
       cyJustAbove=Math.Max(cyJustAbove, word.cyMinAbove);
       cyMinAbove=Math.Max(cyMinAbove, sent.GetHighestLink(word));
@@ -1022,8 +1006,7 @@ protected void LayoutRowBaselines()
     chunkMaxDepth = GetMaxChunkDepthForRow(row);
     
     int cyAnaMax2=0, cyLemmaMax2=0, cyUposMax2=0;
-    foreach(TWordInSentence2 wordChk in sent.words) {
-      TWordInSentence2 word = wordChk;
+    foreach(TWordInSentence2 word in sent.words) {
       if(word.row != row) continue;
       word.yBaseline = yBaseline;
       word.rcSurface = new Rectangle(word.xWord-cxWordPadding,
@@ -1070,9 +1053,8 @@ protected void LayoutRowBaselines()
 
   // Bars are stored relative to the baseline of the word the bar hangs from; here they get
   // absolute y, down for lower links and up for upper ones.
-  foreach(TLink2 linkChk in sent.links)
-  { TLink2 link = linkChk;
-    if(!link.isLaidOut) continue;
+  foreach(TLink2 link in sent.links)
+  { if(!link.isLaidOut) continue;
     TWordInSentence2 word = sent.words[link.iWordForBar];
     if(link.isUnderLink) link.yBar = word.yBaseline + link.yBarRel;
     else link.yBar = -link.yBarRel + word.yBaseline;
@@ -1084,7 +1066,6 @@ protected void CalcLinkEndpoints()
 {
   int wx;
   string spId;
-  int i;
   int linkCount, linkCountLow;
   foreach(TWordInSentence2 word in sent.words) {
     linkCount=word.leftLinks.Count + word.upLinks.Count + word.rightLinks.Count;
@@ -1093,37 +1074,31 @@ protected void CalcLinkEndpoints()
     // then up, then right; for example 3 links on a 40 wide word at x 100 start at 100+(40-14)/2 =
     // 113.
     wx = word.xWord+(word.cxWord-(linkCount-1)*cxMinBetweenLinks)/2;
-    foreach(int j in word.leftLinks) {
-      i=j;
+    foreach(int i in word.leftLinks) {
       sent.links[i].SetEndpoint(spId, wx, word.rcWordTotal.Y);
       wx += cxMinBetweenLinks;
     }
-    foreach(int j in word.upLinks) {
-      i=j;
+    foreach(int i in word.upLinks) {
       sent.links[i].SetEndpoint(spId, wx, word.rcWordTotal.Y);
       wx += cxMinBetweenLinks;
     }
-    foreach(int j in word.rightLinks) {
-      i=j;
+    foreach(int i in word.rightLinks) {
       sent.links[i].SetEndpoint(spId, wx, word.rcWordTotal.Y);
       wx += cxMinBetweenLinks;
     }
     linkCountLow=word.leftLowerLinks.Count + word.downLinks.Count + word.rightLowerLinks.Count;
     wx = word.xWord+(word.cxWord-(linkCountLow-1)*cxMinBetweenLinks)/2;
-    foreach(int j in word.leftLowerLinks) {
-      i=j;
+    foreach(int i in word.leftLowerLinks) {
       sent.links[i].SetEndpoint(spId, 
         wx, word.rcWordTotal.Y+word.rcWordTotal.Height);
       wx += cxMinBetweenLinks;
     }
-    foreach(int j in word.downLinks) {
-      i=j;
+    foreach(int i in word.downLinks) {
       sent.links[i].SetEndpoint(spId, 
         wx, word.rcWordTotal.Y+word.rcWordTotal.Height);
       wx += cxMinBetweenLinks;
     }
-    foreach(int j in word.rightLowerLinks) {
-      i=j;
+    foreach(int i in word.rightLowerLinks) {
       sent.links[i].SetEndpoint(spId, 
         wx, word.rcWordTotal.Y+word.rcWordTotal.Height);
       wx += cxMinBetweenLinks;
