@@ -125,18 +125,14 @@ namespace SentenceMarkup {
             clone.id = id;
             clone.chunkIdCounter = chunkIdCounter;
             clone.words= new List< TWordInSentence2 >();
-            foreach ( TWordInSentence2 word in words ) {
-                TWordInSentence2 wClone = word;
-                clone.words.Add ( wClone.Clone () );
-            }
+            foreach ( TWordInSentence2 word in words )
+                clone.words.Add ( word.Clone () );
             clone.links= new List< TLink2 >();
             foreach ( TLink2 link in links )
                 clone.links.Add ( link.Clone () );
             clone.chunks= new List< TChunk2 >();
-            foreach ( TChunk2 chunk in chunks ) {
-                TChunk2 chClone = chunk;
-                clone.chunks.Add ( chClone.Clone () );
-            }
+            foreach ( TChunk2 chunk in chunks )
+                clone.chunks.Add ( chunk.Clone () );
             clone.baseIndent = baseIndent;
             clone.extraIndent = extraIndent;
             clone.newLine = newLine;
@@ -146,16 +142,14 @@ namespace SentenceMarkup {
                 clone.elt = ( XmlElement ) elt.CloneNode ( true );
                 Dictionary< string, XmlElement > xmlIds = new Dictionary< string, XmlElement > ();
                 GatherXmlIds ( clone.elt, xmlIds );
-                foreach ( TWordInSentence2 word in clone.words ) {
-                    TWordInSentence2 wClone = word;
+                foreach ( TWordInSentence2 wClone in clone.words ) {
                     string xmlId = wClone.GetIdWithoutEyeOfGodSuffix ();
                     // Every word, including eye-of-god words stripped of their suffix, must have
                     // an element with its ID in the copied XML.
                     Trace.Assert ( xmlIds.ContainsKey ( xmlId ) );
                     wClone.elt = xmlIds [ xmlId ];
                 }
-                foreach ( TChunk2 chunk in clone.chunks ) {
-                    TChunk2 chClone = chunk;
+                foreach ( TChunk2 chClone in clone.chunks ) {
                     // Chunk elements are cleared rather than reattached, presumably because
                     // SaveToXml rebuilds all <seg>/<link> nodes.
                     chClone.elt = null;
@@ -1143,9 +1137,9 @@ namespace SentenceMarkup {
                     conllLines.Add ( lineId );
                 }
             }
-            List< string[] > revisedCONLLLInes = new List< string[] >();
+            List< string[] > revisedConllLines = new List< string[] >();
             for ( int i = 0;  i < conllLines.Count;  ++i )
-                revisedCONLLLInes.Add ( null );
+                revisedConllLines.Add ( null );
             foreach ( TWordInSentence2 word in words ) {
                 if ( word.isEyeOfGodAny )
                     continue;
@@ -1172,7 +1166,7 @@ namespace SentenceMarkup {
                 // out as "_".
                 f[6] = "_";
                 f[7] = "_";
-                revisedCONLLLInes [ word.conllLineNo ] = f;
+                revisedConllLines [ word.conllLineNo ] = f;
             }
             foreach ( TLink2 l in links ) {
                 if ( l.type != "UD-SYN" )
@@ -1213,16 +1207,16 @@ namespace SentenceMarkup {
                     continue;
                 if ( uTo.conllLineNo < 0 )
                     continue;
-                if ( revisedCONLLLInes [ uTo.conllLineNo ] == null )
+                if ( revisedConllLines [ uTo.conllLineNo ] == null )
                     Trace.Assert ( false );
                 else {
-                    revisedCONLLLInes [ uTo.conllLineNo ] [ 6 ] = wFrom;
-                    revisedCONLLLInes [ uTo.conllLineNo ] [ 7 ] = l.subType;
+                    revisedConllLines [ uTo.conllLineNo ] [ 6 ] = wFrom;
+                    revisedConllLines [ uTo.conllLineNo ] [ 7 ] = l.subType;
                 }
             }
             for ( int i = 0;  i < conllLines.Count;  ++i )
-                if ( revisedCONLLLInes [ i ] != null )
-                    conllLines [ i ] = String.Join ( "\t", revisedCONLLLInes [ i ] );
+                if ( revisedConllLines [ i ] != null )
+                    conllLines [ i ] = String.Join ( "\t", revisedConllLines [ i ] );
         }
 
         /// <summary>
@@ -1420,8 +1414,7 @@ namespace SentenceMarkup {
             List<string> mDeletedIds = new List<string>();
             for (int i=0; i<chunks.Count; ++i)
             {
-                bool wasUsed = false;
-                wasUsed = chunks[i].words.Count > 0;
+                bool wasUsed = chunks[i].words.Count > 0;
 
                 if (!wasUsed)
                 {
@@ -1637,9 +1630,9 @@ namespace SentenceMarkup {
             bool noSpace = false;
             foreach (TWordInSentence2 wrd in words)
             {
-                if (wrd.isEyeOfGodAny == true) continue;
+                if (wrd.isEyeOfGodAny) continue;
 
-                if (wrd.isSpace == true)
+                if (wrd.isSpace)
                 {
                     if(noSpace)
                         continue;
@@ -1712,14 +1705,10 @@ namespace SentenceMarkup {
                 // Case 2: the number of words is the same, then compare their sorted IDs lexicographically.
                 List< string > wordsX = new List< string >();
                 List< string > wordsY = new List< string >();
-                foreach ( string s in x.words ) {
-                    string x2 = s;
-                    wordsX.Add ( x2 );
-                }
-                foreach ( string s in y.words ) {
-                    string x2 = s;
-                    wordsY.Add ( x2 );
-                }
+                foreach ( string s in x.words )
+                    wordsX.Add ( s );
+                foreach ( string s in y.words )
+                    wordsY.Add ( s );
                 wordsX.Sort ();
                 wordsY.Sort ();
                 for ( int i = 0;  i < wordsX.Count  &&  i < wordsY.Count;  ++i ) {

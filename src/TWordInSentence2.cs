@@ -194,9 +194,6 @@ namespace SentenceMarkup
             this.yBaseline = -1;
             this.cyWord = -1;
             this.cxLabel = -1;
-            this.inDeg = -1;
-            this.outDeg = -1;
-            this.idxInRow = -1;
             this.cyMinAbove = -1;
             this.cyMinBelow = -1;
             this.rcWordTotal = Rectangle.Empty;

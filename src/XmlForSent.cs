@@ -105,15 +105,9 @@ namespace SentenceMarkup
 			foreach (TChunkType2 ct in this.cts) res.cts.Add(ct.Clone());
 			res.fnMsdList = this.fnMsdList;
 			res.msdList = new List<string>();
-			foreach (string msd in this.msdList) {
-				string m = msd;
-				res.msdList.Add(m);
-			}
+			foreach (string msd in this.msdList) res.msdList.Add(msd);
 			res.msdHash = new Dictionary<string, int>();
-			foreach (String msd in this.msdHash.Keys) {
-				string m = msd;
-				res.msdHash[m] = this.msdHash[m];
-			}
+			foreach (string msd in this.msdHash.Keys) res.msdHash[msd] = this.msdHash[msd];
 			res.forceMsdFromList = this.forceMsdFromList;
 			res.wordFontSizePt = this.wordFontSizePt;
 			res.wordFontBold = this.wordFontBold;
@@ -137,16 +131,8 @@ namespace SentenceMarkup
 			cts = new List<TChunkType2>();
 			// GetElementsByTagName searches the whole document, so a linkType element is picked up
 			// at any depth.
-			foreach (object o in doc.GetElementsByTagName("linkType"))
-			{
-				XmlElement e = (XmlElement) o;
-				lts.Add(new TLinkType2(e));
-			}
-			foreach (object o in doc.GetElementsByTagName("chunkType"))
-			{
-				XmlElement e = (XmlElement) o;
-				cts.Add(new TChunkType2(e));
-			}
+			foreach (XmlElement e in doc.GetElementsByTagName("linkType")) lts.Add(new TLinkType2(e));
+			foreach (XmlElement e in doc.GetElementsByTagName("chunkType")) cts.Add(new TChunkType2(e));
 			// No settings file yet (an empty document): the attributes read below are all absent.
 			if (doc.DocumentElement == null) doc.AppendChild(doc.CreateElement("settings"));
 			this.fnMsdList = doc.DocumentElement.GetAttribute("fnMsdList");
@@ -203,7 +189,7 @@ namespace SentenceMarkup
 					finally
 					{
 						try { if (tr != null) tr.Close(); }
-						catch (Exception ex) { }
+						catch (Exception) { }
 					}
 				}
 			}
@@ -706,7 +692,7 @@ namespace SentenceMarkup
 			}
 			// The type's anaPrefix is preferred when it is known, for example "syn:Sb". Otherwise
 			// the raw type name is used.
-			return string.Format("{0}:{1}", !((typ != "") && (typ != null)) ? this.type : typ, this.subType);
+			return string.Format("{0}:{1}", string.IsNullOrEmpty(typ) ? this.type : typ, this.subType);
 		}
 
 		public int CompareTo(TLinkTag other) {
@@ -744,7 +730,7 @@ namespace SentenceMarkup
 				TChunkType2 ct = this.GetType();
 				if (ct != null) typ = ct.anaPrefix;
 			}
-			return string.Format("{0}:{1}", !((typ != "") && (typ != null)) ? this.type : typ, this.subType);
+			return string.Format("{0}:{1}", string.IsNullOrEmpty(typ) ? this.type : typ, this.subType);
 		}
 		public int CompareTo(TChunkTag other) {
 			int res = string.Compare(this.type, other.type);
