@@ -495,9 +495,9 @@ namespace SentenceMarkup
             this.Name = "ChunkSearchForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Chunk search";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.LinkSearchForm_FormClosed);
-            this.Load += new System.EventHandler(this.LinkSearchForm_Load);
-            this.Resize += new System.EventHandler(this.LinkSearchForm_Resize);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.ChunkSearchForm_FormClosed);
+            this.Load += new System.EventHandler(this.ChunkSearchForm_Load);
+            this.Resize += new System.EventHandler(this.ChunkSearchForm_Resize);
             this.panelOmejitev.ResumeLayout(false);
             this.panelOmejitev.PerformLayout();
             this.panelOmejitve.ResumeLayout(false);

@@ -79,69 +79,45 @@ namespace SentenceMarkup
             }
 
             List<string> sortedMSDs = new List<string>();
-            foreach (string s2 in MSDs.Keys)
-            {
-                s = s2;
-                sortedMSDs.Add(s);
-            }
+            foreach (string s2 in MSDs.Keys) sortedMSDs.Add(s2);
             sortedMSDs.Sort();
 
             List<string> sortedLemmas = new List<string>();
-            foreach (string s2 in lemmas.Keys)
-            {
-                s = s2;
-                sortedLemmas.Add(s);
-            }
+            foreach (string s2 in lemmas.Keys) sortedLemmas.Add(s2);
             sortedLemmas.Sort();
 
             List<string> sortedSurfaces = new List<string>();
-            foreach (string s2 in surfaces.Keys)
-            {
-                s = s2;
-                sortedSurfaces.Add(s);
-            }
+            foreach (string s2 in surfaces.Keys) sortedSurfaces.Add(s2);
             sortedSurfaces.Sort();
 
             List<string> sortedUpos = new List<string>();
-            foreach (string s2 in upos.Keys)
-            {
-                s = s2;
-                sortedUpos.Add(s);
-            }
+            foreach (string s2 in upos.Keys) sortedUpos.Add(s2);
             sortedUpos.Sort();
 
             
             foreach (ComboBox cb in new ComboBox[] { cbMsdA, cbMsdB, cbMsdC, cbMsdD })
             {
                 cb.Items.Clear();
-                foreach (string s2 in sortedMSDs)
-                {
-                    s = s2;
-                    cb.Items.Add(s);
-                }
+                foreach (string s2 in sortedMSDs) cb.Items.Add(s2);
             }
             
             foreach (ComboBox cb in new ComboBox[] { cbUposA, cbUposB, cbUposC, cbUposD })
             {
                 cb.Items.Clear();
-                foreach (string s2 in sortedUpos)
-                {
-                    s = s2;
-                    cb.Items.Add(s);
-                }
+                foreach (string s2 in sortedUpos) cb.Items.Add(s2);
             }
         }
 
         public static ChunkSearchForm g_ChunkSearchForm = null;
 
-        private void LinkSearchForm_Load(object sender, EventArgs e)
+        private void ChunkSearchForm_Load(object sender, EventArgs e)
         {
             ResetPanelOmejitveHeight();
-            LinkSearchForm_Resize(sender, e);
+            ChunkSearchForm_Resize(sender, e);
             labNumResults.Text = "";
         }
 
-        private void LinkSearchForm_FormClosed(object sender, FormClosedEventArgs e)
+        private void ChunkSearchForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             // The global is cleared only if it still points to this instance, so closing an older
             // form does not detach a newer one.
@@ -341,7 +317,7 @@ namespace SentenceMarkup
             List<TChunkConstraint> effectiveChunkConstraints = new List<TChunkConstraint>();
             for (int r1i = 0; r1i < chunkConstraints.Count; r1i++)
             {
-                TChunkConstraint r1 = (TChunkConstraint)(chunkConstraints[r1i]);
+                TChunkConstraint r1 = chunkConstraints[r1i];
                 r1.ReadControls();
                 if (!r1.valid)
                 {
@@ -414,7 +390,7 @@ namespace SentenceMarkup
 
 
                     int cWords = chunk.words.Count;
-                    int[] chuckWordIndex = new int[cWords];
+                    int[] chunkWordIndex = new int[cWords];
                     List<int>[] possibleChunkWordIndeses = new List<int>[4];
                     for (int i = 0; i < 4; i++) possibleChunkWordIndeses[i] = new List<int>();
 
@@ -424,7 +400,7 @@ namespace SentenceMarkup
                         // combination[i], a chunk position, can later be turned back into a
                         // sentence word.
                         int widx = sent.GetWordIndex(chunk.words[i], false);
-                        chuckWordIndex[i] = widx;
+                        chunkWordIndex[i] = widx;
                         for (int j = 0; j < 4; j++)
                         {
                             // possibleChunkWordIndeses holds chunk positions, not sentence
@@ -441,24 +417,24 @@ namespace SentenceMarkup
                     // B=0, because A=0 would share position 0 with B.
                     int[] combination = new int[4];
                     bool gotMatch = false;
-                    for (int ie = 0; ie < (use[aA] ? possibleChunkWordIndeses[aA].Count : 1); ie++)
+                    for (int iA = 0; iA < (use[aA] ? possibleChunkWordIndeses[aA].Count : 1); iA++)
                     {
-                        combination[aA] = use[aA] ? possibleChunkWordIndeses[aA][ie] : -1;
-                        for (int kt = 0; kt < (use[bB] ? possibleChunkWordIndeses[bB].Count : 1); kt++)
+                        combination[aA] = use[aA] ? possibleChunkWordIndeses[aA][iA] : -1;
+                        for (int iB = 0; iB < (use[bB] ? possibleChunkWordIndeses[bB].Count : 1); iB++)
                         {
-                            combination[bB] = use[bB] ? possibleChunkWordIndeses[bB][kt] : -1;
+                            combination[bB] = use[bB] ? possibleChunkWordIndeses[bB][iB] : -1;
                             // Two slots may not claim the same word; the >= 0 test stops unused
                             // slots, which are all -1, from counting as a clash with each other.
                             if (combination[bB] >= 0 && combination[bB] == combination[aA]) continue;
 
-                            for (int ob = 0; ob < (use[cC] ? possibleChunkWordIndeses[cC].Count : 1); ob++)
+                            for (int iC = 0; iC < (use[cC] ? possibleChunkWordIndeses[cC].Count : 1); iC++)
                             {
-                                combination[cC] = use[cC] ? possibleChunkWordIndeses[cC][ob] : -1;
+                                combination[cC] = use[cC] ? possibleChunkWordIndeses[cC][iC] : -1;
                                 if (combination[cC] >= 0 && (combination[cC] == combination[aA] || combination[cC] == combination[bB])) continue;
 
-                                for (int ee = 0; ee < (use[dD] ? possibleChunkWordIndeses[dD].Count : 1); ee++)
+                                for (int iD = 0; iD < (use[dD] ? possibleChunkWordIndeses[dD].Count : 1); iD++)
                                 {
-                                    combination[dD] = use[dD] ? possibleChunkWordIndeses[dD][ee] : -1;
+                                    combination[dD] = use[dD] ? possibleChunkWordIndeses[dD][iD] : -1;
                                     if (combination[dD] >= 0 && (combination[dD] == combination[aA] || combination[dD] == combination[bB] || combination[dD] == combination[cC])) continue;
 
                                     gotMatch = true;
@@ -480,11 +456,8 @@ namespace SentenceMarkup
                     List<string> fullLine = new List<string>();
                     
                     List<string> surfaces = new List<string>();
-                    foreach (int cw in chuckWordIndex)
-                    {
-                        int w = cw;
+                    foreach (int w in chunkWordIndex)
                         surfaces.Add(w < 0 ? "<INVALID>" : sent.words[w].surface);
-                    }
                     lvi.SubItems.Add(string.Join(" ", surfaces.ToArray()));
 
                     // fullLine takes the visible columns before the per-slot columns are added, so
@@ -494,8 +467,8 @@ namespace SentenceMarkup
                     for (int i = 0; i < 4; i++) if (use[i])
                     {
                         // combination[i] is a chunk position, so it is mapped through
-                        // chuckWordIndex to get the sentence word.
-                        int w = chuckWordIndex[combination[i]];
+                        // chunkWordIndex to get the sentence word.
+                        int w = chunkWordIndex[combination[i]];
                         string surf = sent.words[w].surface;
                         string lema2 = sent.words[w].lemma;
                         string ana = sent.words[w].ana;
@@ -784,7 +757,7 @@ namespace SentenceMarkup
 
         }
 
-        private void LinkSearchForm_Resize(object sender, EventArgs e)
+        private void ChunkSearchForm_Resize(object sender, EventArgs e)
         {
             ResizeLbResults();
             panelOmejitve.Width = lvResults.Width;
