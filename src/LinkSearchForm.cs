@@ -1151,56 +1151,41 @@ namespace SentenceMarkup {
 		/// filled from them.
 		/// </summary>
 		public void InitForm() {
-      Dictionary<string, bool> tags1 = new Dictionary<string, bool>();
-      Dictionary<string, bool> tags2 = new Dictionary<string, bool>();
-      Dictionary<string, bool> tags3 = new Dictionary<string, bool>();
-      Dictionary<string, bool> tags4 = new Dictionary<string, bool>();
+      Dictionary<string, bool> MSDs = new Dictionary<string, bool>();
+      Dictionary<string, bool> surfaces = new Dictionary<string, bool>();
+      Dictionary<string, bool> lemmas = new Dictionary<string, bool>();
+      Dictionary<string, bool> upos = new Dictionary<string, bool>();
       string tag;
       foreach (TSentence2 sent in MainForm.g_MainForm.currentDoc.sents) {
         foreach (TWordInSentence2 word in sent.words) {
           tag = word.ana;
-          if (tag != null && tag != "") tags1[tag] = true;
+          if (tag != null && tag != "") MSDs[tag] = true;
           tag = word.surface;
-          if (tag != null && tag != "") tags2[tag] = true;
+          if (tag != null && tag != "") surfaces[tag] = true;
           tag = word.lemma;
-          if (tag != null && tag != "") tags3[tag] = true;
+          if (tag != null && tag != "") lemmas[tag] = true;
           tag = word.upos;
-          if (tag != null && tag != "") tags4[tag] = true;
+          if (tag != null && tag != "") upos[tag] = true;
         }
       }
-			List<string> list1 = new List<string>();
-			foreach (string _tag in tags1.Keys) {
-				tag = _tag;
-				list1.Add( tag );
-			}
-			list1.Sort();
-			List<string> list2 = new List<string>();
-			foreach (string _tag in tags2.Keys) {
-				tag = _tag;
-				list2.Add( tag );
-			}
-			list2.Sort();
-			List<string> list4 = new List<string>();
-			foreach (string _tag in tags4.Keys) {
-				tag = _tag;
-				list4.Add( tag );
-			}
-			list4.Sort();
+			List<string> sortedMSDs = new List<string>();
+			foreach (string _tag in MSDs.Keys) sortedMSDs.Add( _tag );
+			sortedMSDs.Sort();
+			List<string> sortedSurfaces = new List<string>();
+			foreach (string _tag in surfaces.Keys) sortedSurfaces.Add( _tag );
+			sortedSurfaces.Sort();
+			List<string> sortedUpos = new List<string>();
+			foreach (string _tag in upos.Keys) sortedUpos.Add( _tag );
+			sortedUpos.Sort();
       ComboBox[] cc = new ComboBox[] { cbMsdA, cbMsdB, cbMsdC, cbMsdD };
 			foreach (ComboBox c in cc) {
 				c.Items.Clear();
-				foreach (string _tag in list1) {
-					tag = _tag;
-					c.Items.Add( tag );
-				}
+				foreach (string _tag in sortedMSDs) c.Items.Add( _tag );
 			}
       cc = new ComboBox[] { cbUposA, cbUposB, cbUposC, cbUposD };
 			foreach (ComboBox c in cc) {
 				c.Items.Clear();
-				foreach (string _tag in list4) {
-					tag = _tag;
-					c.Items.Add( tag );
-				}
+				foreach (string _tag in sortedUpos) c.Items.Add( _tag );
 			}
 		}
 
@@ -1276,14 +1261,13 @@ namespace SentenceMarkup {
 			}
 
 			bool[] nodeUsed = new bool[] { false, false, false, false };
-			string[] nn = new string[] { "A", "B", "C", "D" };
-			string[] nodeNames = nn;
+			string[] nodeNames = new string[] { "A", "B", "C", "D" };
 			bool[,] nodeLinks = new bool[4, 4];
-			ComboBox[] cb1 = new ComboBox[] { cbMsdA, cbMsdB, cbMsdC, cbMsdD };
-			ComboBox[] cb2 = new ComboBox[] { cbUposA, cbUposB, cbUposC, cbUposD };
-			CheckBox[] cFOREACH = new CheckBox[] { cbForEachA, cbForEachB, cbForEachC, cbForEachD };
-			TextBox[] cLEMA_od = new TextBox[] { edLemaOd, edLemaDo, edLemaC, edLemaD };
-			TextBox[] cSURFACE_od = new TextBox[] { edSurfaceOd, edSurfaceDo, edSurfaceC, edSurfaceD };
+			ComboBox[] cbMSD = new ComboBox[] { cbMsdA, cbMsdB, cbMsdC, cbMsdD };
+			ComboBox[] cbUPOS = new ComboBox[] { cbUposA, cbUposB, cbUposC, cbUposD };
+			CheckBox[] cbForEach = new CheckBox[] { cbForEachA, cbForEachB, cbForEachC, cbForEachD };
+			TextBox[] edLema = new TextBox[] { edLemaOd, edLemaDo, edLemaC, edLemaD };
+			TextBox[] edSurface = new TextBox[] { edSurfaceOd, edSurfaceDo, edSurfaceC, edSurfaceD };
 			string[] nodeWILDCARD_msd = new string[4];
 			string[] nodeWILDCARD_lemma = new string[4];
 			string[] nodeWILDCARD_surface = new string[4];
@@ -1293,11 +1277,11 @@ namespace SentenceMarkup {
 			// (further below) when a valid constraint names it.
 			for (int i = 0; i < 4; i++) {
 				nodeUsed[i] = false;
-				nodeForEach[i] = cFOREACH[i].Checked;
-				nodeWILDCARD_msd[i] = cb1[i].Text; if (nodeWILDCARD_msd[i] != "") nodeUsed[i] = true;
-				nodeWILDCARD_lemma[i] = cLEMA_od[i].Text; if (nodeWILDCARD_lemma[i] != "") nodeUsed[i] = true;
-				nodeWILDCARD_surface[i] = cSURFACE_od[i].Text; if (nodeWILDCARD_surface[i] != "") nodeUsed[i] = true;
-				nodeWILDCARD_upos[i] = cb2[i].Text; if (nodeWILDCARD_upos[i] != "") nodeUsed[i] = true;
+				nodeForEach[i] = cbForEach[i].Checked;
+				nodeWILDCARD_msd[i] = cbMSD[i].Text; if (nodeWILDCARD_msd[i] != "") nodeUsed[i] = true;
+				nodeWILDCARD_lemma[i] = edLema[i].Text; if (nodeWILDCARD_lemma[i] != "") nodeUsed[i] = true;
+				nodeWILDCARD_surface[i] = edSurface[i].Text; if (nodeWILDCARD_surface[i] != "") nodeUsed[i] = true;
+				nodeWILDCARD_upos[i] = cbUPOS[i].Text; if (nodeWILDCARD_upos[i] != "") nodeUsed[i] = true;
 				for (int j = 0; j < 4; j++)
 					nodeLinks[i, j] = false;
 			}
@@ -1449,7 +1433,7 @@ namespace SentenceMarkup {
 						if (vu != uv && allLinksD.ContainsKey( vu )) rtags = allLinksD[vu];
 						bool hasTags = tags != null && tags.Count > 0;
 						bool hasRevTags = rtags != null && rtags.Count > 0;
-						List<TLinkTag> newTags = new List<TLinkTag>(); ;
+						List<TLinkTag> newTags = new List<TLinkTag>();
 						foreach (TLinkConstraint c in linkConstraints2) {
 							bool ii1 = allCandsD[(int)c.from].ContainsKey( u ) && allCandsD[(int)c.to].ContainsKey( v );
 							bool ii2 = allCandsD[(int)c.to].ContainsKey( u ) && allCandsD[(int)c.from].ContainsKey( v );
@@ -1618,10 +1602,10 @@ namespace SentenceMarkup {
 		}
 
 		private void btnClear_Click( object sender, EventArgs e ) {
-			TextBox[] cedd = new TextBox[] { edLemaOd, edLemaDo, edLemaC, edLemaD, edSurfaceOd, edSurfaceDo, edSurfaceC, edSurfaceD };
-			foreach (TextBox cc in cedd) cc.Text = "";
-			ComboBox[] ccc = new ComboBox[] { cbMsdA, cbMsdB, cbMsdC, cbMsdD, cbUposA, cbUposB, cbUposC, cbUposD };
-			foreach (ComboBox cc in ccc) cc.Text = "";
+			TextBox[] tbx = new TextBox[] { edLemaOd, edLemaDo, edLemaC, edLemaD, edSurfaceOd, edSurfaceDo, edSurfaceC, edSurfaceD };
+			foreach (TextBox tb in tbx) tb.Text = "";
+			ComboBox[] cbx = new ComboBox[] { cbMsdA, cbMsdB, cbMsdC, cbMsdD, cbUposA, cbUposB, cbUposC, cbUposD };
+			foreach (ComboBox cb in cbx) cb.Text = "";
 		}
 
 		/// <summary>
@@ -1660,24 +1644,22 @@ namespace SentenceMarkup {
 
       // Every sentence is checked before the file is created. If any of them cannot be saved as
       // CONLL, nothing is written.
-      foreach (TSentence2 s in MainForm.g_MainForm.currentDoc.sents) {
-        TSentence2 sent = s;
+      foreach (TSentence2 sent in MainForm.g_MainForm.currentDoc.sents) {
 				if (!sentencesToSave.ContainsKey( sent.id )) continue;
-				bool canSave, canSaveCoref;
-				sent.CanSaveToConll( this, out canSave, false, out canSaveCoref );
+				bool canSave, shouldConvertToXml;
+				sent.CanSaveToConll( this, out canSave, false, out shouldConvertToXml );
 				if (!canSave) {
 					return;
 				}
 			}
-			TConllFileWriter cqw = new TConllFileWriter( fn );
-			foreach (TSentence2 o in MainForm.g_MainForm.currentDoc.sents) {
-        TSentence2 sent = o;
+			TConllFileWriter writer = new TConllFileWriter( fn );
+			foreach (TSentence2 sent in MainForm.g_MainForm.currentDoc.sents) {
 				if (!sentencesToSave.ContainsKey( sent.id )) continue;
 				TSentence2 sent2 = sent.Clone( true );
 				sent2.SaveToConll();
-				cqw.Write( sent2.conllLines );
+				writer.Write( sent2.conllLines );
 			}
-			cqw.Close();
+			writer.Close();
     }
 
 		/// <summary>
