@@ -643,9 +643,9 @@ namespace SentenceMarkup
 
 
         /// <summary>
-        /// For a CoNLL document, a sentence that CanSaveToConll reports with bChunk false is first
-        /// written out as XML next to the original file. If bSplitWord is also false, nothing is
-        /// saved.
+        /// For a CoNLL document, a sentence that CanSaveToConll reports with canSaveToConll false is
+        /// first written out as XML next to the original file. If shouldConvertToXml is also false,
+        /// nothing is saved.
         /// </summary>
         void SaveAs()
         {
@@ -654,13 +654,13 @@ namespace SentenceMarkup
             //
             // First, make sure we can save in conll format (this check is only significant if we want to convert the file to XML format)
             //
-            bool bChunk, bSplitWord;
+            bool canSaveToConll, shouldConvertToXml;
             if (doc.isConllDoc)
             {
-                sent.CanSaveToConll(this, out bChunk, /* askInCaseOfChunks = */ true, out bSplitWord);
-                if (! bChunk)
+                sent.CanSaveToConll(this, out canSaveToConll, /* offerToConvertToXml = */ true, out shouldConvertToXml);
+                if (! canSaveToConll)
                 {
-                    if (! bSplitWord)
+                    if (! shouldConvertToXml)
                         return;
                     doc.GenerateXmlDocument();
                     dirName = ConvertConllToXmlFileName(dirName);
@@ -711,11 +711,11 @@ namespace SentenceMarkup
             //
             if (doc.isConllDoc)
             {
-                bool bChunk, bSplitWord;
-                sent.CanSaveToConll(this, out bChunk, /* askInCaseOfChunks = */ true, out bSplitWord);
-                if (! bChunk)
+                bool canSaveToConll, shouldConvertToXml;
+                sent.CanSaveToConll(this, out canSaveToConll, /* offerToConvertToXml = */ true, out shouldConvertToXml);
+                if (! canSaveToConll)
                 {
-                    if (! bSplitWord)
+                    if (! shouldConvertToXml)
                         return false;
                     // After this point fileName points at the generated XML file, and the main
                     // form is told of the switch once the sentence is written.
@@ -1013,20 +1013,18 @@ namespace SentenceMarkup
             List<TChunk2> selectedChunks = new List<TChunk2>();
             // Only chunks that are laid out, meaning they are on a displayed level, count as
             // selected here.
-            foreach (TChunk2 i in sent.chunks)
+            foreach (TChunk2 chunk in sent.chunks)
             {
-                TChunk2 chunk = (TChunk2)i;
                 if (!chunk.isLaidOut)
                     continue;
                 if (chunk.selected)
                 {
                     nSelectedChunks++;
-                    selectedChunks.Add(i);
+                    selectedChunks.Add(chunk);
                 }
             }
-            foreach (TWordInSentence2 i in sent.words)
+            foreach (TWordInSentence2 word in sent.words)
             {
-                TWordInSentence2 word = (TWordInSentence2)i;
                 if (word.selected)
                     nSelectedWords++;
             }
@@ -1044,15 +1042,13 @@ namespace SentenceMarkup
 
                 selectedChunks.Clear();
                 string matchingChunkId = "";
-                TWordInSentence2 word;
                 // matchStatus is 0 when no chunk of this type has been seen yet and 1 when exactly
                 // one has. It becomes 2 when a second, different chunk of this type is seen, and
                 // -1 when a word's chunk list lacks the chunk matched so far. Only status 1 counts
                 // as a match.
                 int matchStatus = 0;
-                foreach (TWordInSentence2 i in sent.words)
+                foreach (TWordInSentence2 word in sent.words)
                 {
-                    word = i;
                     if (!word.selected)
                         continue;
 
@@ -1518,7 +1514,7 @@ namespace SentenceMarkup
                 //
                 if (xMaxLayout > cxTmp)
                 {
-                    showRightHandScrollBar = true;
+                    showBottomScrollBar = true;
                     cyPbMain0 = Math.Max(20, cyPbMain0 - cyFixedHigh);
                 }
                 //
@@ -1526,24 +1522,24 @@ namespace SentenceMarkup
                 //
                 if (yMaxLayout > cyTmp)
                 {
-                    showBottomScrollBar = true;
+                    showRightHandScrollBar = true;
                     cxPbMain0 = Math.Max(20, cxPbMain0 - cyFixedHigh);
                 }
 
                 //
                 // Horizontal scrolling needed?
                 //
-                if (xMaxLayout > cxPbMain0 * zoomCoef && !showRightHandScrollBar)
+                if (xMaxLayout > cxPbMain0 * zoomCoef && !showBottomScrollBar)
                 {
-                    showRightHandScrollBar = true;
+                    showBottomScrollBar = true;
                     cyPbMain0 = Math.Max(20, cyPbMain0 - cyFixedHigh);
                 }
                 //
                 // Vertical scrolling needed?
                 //
-                if (yMaxLayout > cyPbMain0 * zoomCoef && !showBottomScrollBar)
+                if (yMaxLayout > cyPbMain0 * zoomCoef && !showRightHandScrollBar)
                 {
-                    showBottomScrollBar = true;
+                    showRightHandScrollBar = true;
                     cxPbMain0 = Math.Max(20, cxPbMain0 - cyFixedHigh);
                 }
 
@@ -1567,10 +1563,10 @@ namespace SentenceMarkup
             // Set scroll bar parameters
             //
             VScrollBar sbR = sbMain;
-            if (sbR.Visible != showBottomScrollBar)
-                sbR.Visible = showBottomScrollBar;
-            if (sbBottom.Visible != showRightHandScrollBar)
-                sbBottom.Visible = showRightHandScrollBar;
+            if (sbR.Visible != showRightHandScrollBar)
+                sbR.Visible = showRightHandScrollBar;
+            if (sbBottom.Visible != showBottomScrollBar)
+                sbBottom.Visible = showBottomScrollBar;
 
             int cxPbMain = cxPbMain0;
             int cyPbMain = cyPbMain0;
@@ -1583,7 +1579,7 @@ namespace SentenceMarkup
             if (pbMain.Height != cyPbMain)
                 pbMain.Height = cyPbMain;
 
-            if (showBottomScrollBar)
+            if (showRightHandScrollBar)
             {
                 if (sbR.Left != pbMain.Left + cxPbMain)
                     sbR.Left = pbMain.Left + cxPbMain;
@@ -1617,7 +1613,7 @@ namespace SentenceMarkup
             //
             // Set the size and position for sbBottom
             // 
-            if (showRightHandScrollBar)
+            if (showBottomScrollBar)
             {
                 if (sbBottom.Top != pbMain.Top + cyPbMain)
                     sbBottom.Top = pbMain.Top + cyPbMain;
@@ -2379,7 +2375,7 @@ namespace SentenceMarkup
         {
             // dz is the scroll-line count for this wheel movement. With 3 lines per notch and a
             // delta of 120 it is 3, and a negative setting counts as 1 per delta unit.
-            double dz = (SystemInformation.MouseWheelScrollLines < 0 ? 1.0 : (double)SystemInformation.MouseWheelScrollLines / 120.0) * e.Delta;
+            double dz = (SystemInformation.MouseWheelScrollLines < 0 ? 1.0 : (double)SystemInformation.MouseWheelScrollLines / SystemInformation.MouseWheelScrollDelta) * e.Delta;
 
             bool ctrlPressed = ((Control.ModifierKeys & Keys.Control) == Keys.Control);
             if (ctrlPressed)
@@ -2852,9 +2848,8 @@ namespace SentenceMarkup
             bool anySelected = anyUpperSelected || anyLowerSelected;
 
             string lastType = "", lastUpperLower = "", lastChunk = "";
-            foreach (string curType in recentlyUsedTypes)
+            foreach (string t in recentlyUsedTypes)
             {
-                string t = curType;
                 if (lastType == "")
                     lastType = t;
                 if (t == upperLinkType || t == lowerLinkType)
@@ -3125,7 +3120,7 @@ namespace SentenceMarkup
                 printLayouter.Layout(printSent);
 
                 int cyPage1 = e.MarginBounds.Height;
-                int cyPageN = 9 * e.MarginBounds.Height / maxZoomLevel;
+                int cyPageN = 9 * e.MarginBounds.Height / 10;
                 printCyOtherPages = cyPageN;
 
                 if (printLayouter.yMaxUsed <= cyPage1)
@@ -3488,7 +3483,7 @@ namespace SentenceMarkup
 
             string bitmapFn = dlgExportImage.FileName;
 
-            int cx = maxZoomLevel, cy = maxZoomLevel;
+            int cx = 10, cy = 10;
             Bitmap bm = new Bitmap(cx, cy, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             Graphics g = Graphics.FromImage(bm);
 
@@ -3519,9 +3514,9 @@ namespace SentenceMarkup
 
             // The drawing is scaled by the ratio of the output dpi to the original dpi. For
             // example, 300/96 gives a scale of 3.125.
-            float eigenmass = (float)eif.dpi / (float)eif.dpiOrig;
+            float scale = (float)eif.dpi / (float)eif.dpiOrig;
 
-            g.ScaleTransform(eigenmass, eigenmass);
+            g.ScaleTransform(scale, scale);
 
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
