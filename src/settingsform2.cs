@@ -676,11 +676,10 @@ namespace SentenceMarkup
 						// transfer the subtypes
 						foreach (TLinkSubType2 st in lt.subTypes)
 						{
-							TLinkSubType2 st2 = st;
 							// Subtypes are copied as new objects of the other kind, keeping name,
 							// shortcut and colour. The level's other properties start from the new
 							// level's defaults and are then filled from the panel below.
-							ct2.subTypes.Add(new TChunkSubType2(st2.name, st2.shortcutKey, st2.color));
+							ct2.subTypes.Add(new TChunkSubType2(st.name, st.shortcutKey, st.color));
 						}
 						
 						// update gui
@@ -709,10 +708,7 @@ namespace SentenceMarkup
 						
 						// transfer the subtypes
 						foreach (TChunkSubType2 st in ct.subTypes)
-						{
-							TChunkSubType2 st2 = st;
-							lt2.subTypes.Add(new TLinkSubType2(st2.name, st2.shortcutKey, st2.color));
-						}
+							lt2.subTypes.Add(new TLinkSubType2(st.name, st.shortcutKey, st.color));
 
 						// update gui
 						if (isExpanded) 
