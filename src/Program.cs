@@ -142,7 +142,7 @@ namespace SentenceMarkup
         Bitmap image = new Bitmap(imgWidth, imgHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
         #pragma warning disable CA1416
           Graphics g = Graphics.FromImage(image);
-          g.FillRectangle((System.Drawing.Brush)new System.Drawing.SolidBrush(System.Drawing.Color.White), 0, 0, imgWidth, imgHeight);
+          g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.White), 0, 0, imgWidth, imgHeight);
           g.Transform = new System.Drawing.Drawing2D.Matrix();
         #pragma warning restore CA1416
         TSentenceLayouter2 layouter = new TSentenceLayouter2(imgWidth, imgHeight, font, g, eyeOfHorus, upperLinkType, lowerLinkType, displayedChunkTypesList, showLemmas, showAna, showUpos, eyeAbove, eyeBelow, upperLinkTypesList, lowerLinkTypesList);
@@ -176,7 +176,7 @@ namespace SentenceMarkup
         image = new Bitmap(outWidth, outHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
         #pragma warning disable CA1416
           g = Graphics.FromImage(image);
-          g.FillRectangle((System.Drawing.Brush)new System.Drawing.SolidBrush(System.Drawing.Color.White), 0, 0, outWidth, outHeight);
+          g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.White), 0, 0, outWidth, outHeight);
           g.Transform = new System.Drawing.Drawing2D.Matrix();
             // Drawing uses unscaled coordinates, so the layouter sizes from the first pass map
             // onto the outWidth by outHeight bitmap. For example, a natural 400 by 150 image with
@@ -204,7 +204,7 @@ namespace SentenceMarkup
         { string logName = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
           // The log sits next to the executable, for example "Tool.exe" gives "Tool-ErrorLog.txt".
           // It is appended to, so earlier failures are kept.
-          if(logName.ToLower().EndsWith(".exe")) logName = logName.Substring(0, logName.Length - 4) + "-ErrorLog.txt"; else logName = logName = logName + ".ErrorLog.txt";
+          if(logName.ToLower().EndsWith(".exe")) logName = logName.Substring(0, logName.Length - 4) + "-ErrorLog.txt"; else logName = logName + ".ErrorLog.txt";
           TextWriter w = new StreamWriter(logName, /*append*/ true);
           w.WriteLine("-------------------------------------------------------");
           w.WriteLine(string.Format("Exception in SentenceMarkup.GenerateExternalImage:"));
