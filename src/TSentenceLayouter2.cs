@@ -502,19 +502,14 @@ protected void LayoutWords()
       continue;
     }
     SizeF dSize = g.MeasureString(bufNew.surface, bufNew.bold ? this.boldFont : this.font);
-    ref int cxWord = ref bufNew.cxWord;
-    ref int cxLabel = ref bufNew.cxLabel;
-    ref int cyWord = ref bufNew.cyWord;
-    ref int cyMinAbove = ref bufNew.cyMinAbove;
 
-    cxWord = (int)Math.Ceiling(dSize.Width);
-    cxLabel = cxWord;
-    cyWord = (int)Math.Ceiling(dSize.Height);
+    bufNew.cxWord = (int)Math.Ceiling(dSize.Width);
+    bufNew.cxLabel = bufNew.cxWord;
+    bufNew.cyWord = (int)Math.Ceiling(dSize.Height);
     // The extra room above for chunk depth is added later in PrepareToLayoutChunks.
-    cyMinAbove = cyChunkPadding + cyWord;
+    bufNew.cyMinAbove = cyChunkPadding + bufNew.cyWord;
     
-    ref int cyMinBelow = ref bufNew.cyMinBelow;
-    cyMinBelow = cyWordPadding;
+    bufNew.cyMinBelow = cyWordPadding;
         // Minimum liczby pikseli pod słowem na lemat, analizę morfo i upos (każde 6+cy lub 0).
     if(bufNew.isEyeOfGodAny || showLemmas == ShowLemmas.No)
     { bufNew.hasRcLemma = false;
@@ -522,11 +517,9 @@ protected void LayoutWords()
     } else
     { dSize = g.MeasureString(bufNew.lemma!=null && bufNew.lemma!=""? bufNew.lemma : " ", lemmaFont);
       bufNew.hasRcLemma = true;
-      ref int cxLemma = ref bufNew.cxLemma;
-      ref int cyLemma = ref bufNew.cyLemma;
-      cxLemma = (int)Math.Ceiling(dSize.Width);
-        cyLemma = (int)Math.Ceiling(dSize.Height);
-      cyMinBelow += cyBelowLinkLabel + 5 + cyLemma;
+      bufNew.cxLemma = (int)Math.Ceiling(dSize.Width);
+        bufNew.cyLemma = (int)Math.Ceiling(dSize.Height);
+      bufNew.cyMinBelow += cyBelowLinkLabel + 5 + bufNew.cyLemma;
     }
     if(bufNew.isEyeOfGodAny || showAna == ShowAna.No)
     { bufNew.hasRcAna = false;
@@ -534,11 +527,9 @@ protected void LayoutWords()
     } else
     { dSize = g.MeasureString(bufNew.ana!=null && bufNew.ana!=""? bufNew.ana : " ", anaFont);
       bufNew.hasRcAna = true;
-      ref int cxAna = ref bufNew.cxAna;
-      ref int cyAna = ref bufNew.cyAna;
-      cxAna = (int)Math.Ceiling(dSize.Width);
-      cyAna = (int)Math.Ceiling(dSize.Height);
-      cyMinBelow += cyBelowLinkLabel + 5 + cyAna;
+      bufNew.cxAna = (int)Math.Ceiling(dSize.Width);
+      bufNew.cyAna = (int)Math.Ceiling(dSize.Height);
+      bufNew.cyMinBelow += cyBelowLinkLabel + 5 + bufNew.cyAna;
     }
     if(bufNew.isEyeOfGodAny || showUpos == ShowUpos.No)
     { bufNew.hasRcUpos = false;
@@ -546,11 +537,9 @@ protected void LayoutWords()
     { string uposReal = bufNew.GetProp(TWordProperty2.Upos);
       dSize = g.MeasureString(uposReal!=null && uposReal!=""? uposReal : " ", uposFont);
       bufNew.hasRcUpos = true;
-      ref int cxUpos = ref bufNew.cxUpos;
-      ref int cyUpos = ref bufNew.cyUpos;
-      cxUpos = (int)Math.Ceiling(dSize.Width);
-      cyUpos = (int)Math.Ceiling(dSize.Height);
-      cyMinBelow += cyBelowLinkLabel + 5 + cyUpos;
+      bufNew.cxUpos = (int)Math.Ceiling(dSize.Width);
+      bufNew.cyUpos = (int)Math.Ceiling(dSize.Height);
+      bufNew.cyMinBelow += cyBelowLinkLabel + 5 + bufNew.cyUpos;
     }
     // Only the current x plus fixed spacing is tested here, not the new word's own width, so a
     // word may run past rightMost before the row is broken.
@@ -884,8 +873,7 @@ protected void PrepareToLayoutChunks()
 protected void LayoutChunks()
 {
    foreach(TChunk2 chunk in sent.chunks) {
-     ref List<TChunkRect2> statBBs = ref chunk.bbs;
-     statBBs.Clear();
+     chunk.bbs.Clear();
      if(!chunk.isLaidOut) continue;
      List<int> firstWords = new List<int>(), lastWords = new List<int> ();
      for(int row=0; row<nRows; ++row)
@@ -919,7 +907,7 @@ protected void LayoutChunks()
       rc.Y = Math.Min(rcFirst.Top, rcLast.Top) - cyChunkPadding*(chunk.depth+1);
       rc.Width = Math.Max(rcFirst.Right, rcLast.Right)+cxChunkPadding*(chunk.depth+1) - rc.X;
       rc.Height = Math.Max(rcFirst.Bottom, rcLast.Bottom) + (chunk.depth+1)*(cyChunkPadding+cyChunkLabel+cyChunkPadding) - rc.Y;
-      statBBs.Add(new TChunkRect2(rc));
+      chunk.bbs.Add(new TChunkRect2(rc));
     }
 
   } // foreach(TChunk2 chunk)
